@@ -1,0 +1,43 @@
+using EntityStates;
+using RewiredConsts;
+using RoR2;
+using UnityEngine;
+
+namespace MELTPlugin.States.Emotes
+{
+    public class PointDown : BaseCharacterMain
+    {
+        private Animator animator;
+        public override void OnEnter()
+        {
+            base.OnEnter();
+
+            this.animator = base.GetModelAnimator();
+
+            base.characterBody.hideCrosshair = true;
+            base.PlayCrossfade("Taunt", "PointDown", "Emote.playbackRate", 2f, 0.6f);
+        }
+        public override void FixedUpdate()
+        {
+            if (animator.GetLayerWeight(animator.GetLayerIndex("AimPitch")) > 0)
+            {
+                animator.SetLayerWeight(animator.GetLayerIndex("AimPitch"), animator.GetLayerWeight(animator.GetLayerIndex("AimPitch")) - 2f);
+                animator.SetLayerWeight(animator.GetLayerIndex("AimYaw"), animator.GetLayerWeight(animator.GetLayerIndex("AimPitch")) - 2f);
+            }
+            if (base.inputBank.jump.down || base.inputBank.skill1.down || base.inputBank.skill2.down || base.inputBank.skill3.down || base.inputBank.skill4.down || base.inputBank.moveVector != Vector3.zero)
+            {
+                this.outer.SetNextStateToMain();
+            }
+        }
+
+        public override void OnExit()
+        {
+            base.OnExit();
+            base.PlayCrossfade("Taunt", "Empty", "Emote.playbackRate", 2f, 0.4f);
+            base.characterBody.hideCrosshair = false;
+
+            this.animator.SetLayerWeight(animator.GetLayerIndex("AimPitch"), 1f);
+            this.animator.SetLayerWeight(animator.GetLayerIndex("AimYaw"), 1f);
+        }
+    }
+}

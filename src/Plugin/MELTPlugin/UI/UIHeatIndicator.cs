@@ -1,0 +1,86 @@
+using RoR2;
+using RoR2.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MELTPlugin.UI
+{
+    public class UIHeatIndicator : MonoBehaviour
+    {
+        private static float maxXPos = -40f;
+
+        private static float minXPos = 40f;
+
+        private HudElement hudElement;
+
+        public RectTransform trackerLeft;
+
+        public Image[] images;
+
+        public Image barImage;
+
+        public static UIHeatIndicator instance;
+
+        public Sprite normalBar;
+
+        public Sprite blackBar;
+
+        private void Awake()
+        {
+            if ((Object)instance != (Object)null)
+            {
+                Object.Destroy(instance.gameObject);
+            }
+            hudElement = base.transform.parent.GetComponentInChildren<HudElement>();
+            if ((Object)hudElement == (Object)null || ((Object)hudElement.targetCharacterBody != (Object)null && hudElement.targetCharacterBody.baseNameToken != "MELT_NAME"))
+            {
+                Object.Destroy(base.gameObject);
+            }
+            else
+            {
+                instance = this;
+            }
+        }
+
+        private void Update()
+        {
+            if ((Object)hudElement == (Object)null)
+            {
+                hudElement = base.transform.parent.GetComponentInChildren<HudElement>();
+            }
+            if ((Object)hudElement == (Object)null || ((Object)hudElement.targetCharacterBody != (Object)null && hudElement.targetCharacterBody.baseNameToken != "MELT_NAME"))
+            {
+                Object.Destroy(base.gameObject);
+                instance = null;
+                return;
+            }
+            if ((Object)hudElement != (Object)null && (Object)hudElement.targetCharacterBody != (Object)null)
+            {
+                float num = (float)hudElement.targetCharacterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) * 0.01f;
+                if ((Object)trackerLeft != (Object)null)
+                {
+                    trackerLeft.GetComponent<RectTransform>().localPosition = new Vector3(Mathf.Lerp(maxXPos, minXPos, num), 0f, 0f);
+                }
+                if (hudElement.targetCharacterBody.HasBuff(MELTContentPackProvider.buffDefOverHeat) && (Object)barImage != (Object)null)
+                {
+                    barImage.sprite = blackBar;
+                }
+                else
+                {
+                    barImage.sprite = normalBar;
+                }
+                if (images == null)
+                {
+                    return;
+                }
+                {
+                    foreach (Image obj in images)
+                    {
+                        obj.color = new Color(obj.color.r, obj.color.g, obj.color.b, Mathf.Clamp(num, 0.05f, 0.3f) + 0.35f);
+                    }
+                    return;
+                }
+            }
+        }
+    }
+}

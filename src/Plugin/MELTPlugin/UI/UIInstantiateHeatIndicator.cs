@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace MELTPlugin.UI
+{
+    public class UIInstantiateHeatIndicator : MonoBehaviour
+    {
+        private void Start()
+        {
+            if ((Object)MELTContentPackProvider.uiHeatBar != (Object)null && UIHeatIndicator.instance == null)
+            {
+                Object.Instantiate(MELTContentPackProvider.uiHeatBar, base.GetComponent<RectTransform>().parent);
+            }
+            Object.Destroy(this);
+        }
+    }
+}
