@@ -1,7 +1,6 @@
 using R2API.Utils;
 using System;
 using BepInEx;
-using BepInEx.Configuration;
 using EntityStates;
 using RoR2;
 using RoR2.UI;

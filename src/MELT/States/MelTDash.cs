@@ -5,13 +5,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using RoR2.Skills;
-using RoR2.Navigation;
 using EntityStates;
 using System.Linq;
 using RoR2.CharacterAI;
-using static RoR2.Wwise.AK;
 using MELTPlugin;
-using static MELTPlugin.SkillDefPairings;
 
 namespace MELTPlugin.States
 {

@@ -1,8 +1,6 @@
 using EntityStates;
 using EntityStates.Commando;
-using EntityStates.GolemMonster;
 using RoR2;
-using RoR2.Navigation;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -1,5 +1,4 @@
 using EntityStates;
-using RewiredConsts;
 using RoR2;
 using UnityEngine;
 

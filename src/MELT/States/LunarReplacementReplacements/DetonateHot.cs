@@ -2,7 +2,6 @@ using EntityStates.GlobalSkills.LunarDetonator;
 using MELTPlugin;
 using MELTPlugin.SOExtensions;
 using RoR2;
-using RoR2.Navigation;
 using RoR2.Projectile;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -62,7 +62,7 @@ namespace MELTPlugin
             }
 			base.FixedUpdate();
 		}
-		protected BaseAI.SkillDriverEvaluation? EvaluateSingleSkillDriver(in BaseAI.SkillDriverEvaluation currentSkillDriverEvaluation, AISkillDriver aiSkillDriver, float myHealthFraction)
+		protected override BaseAI.SkillDriverEvaluation? EvaluateSingleSkillDriver(in BaseAI.SkillDriverEvaluation currentSkillDriverEvaluation, AISkillDriver aiSkillDriver, float myHealthFraction)
         {
 			if (body && body.GetComponent<MELTComponent>())
 			{

@@ -1,8 +1,6 @@
 using RoR2;
-using RoR2.Networking;
 using UnityEngine;
 using UnityEngine.Networking;
-using MELTPlugin.States.Secondary.Plates;
 
 namespace MELTPlugin
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using RoR2;
-using RoR2.Audio;
 using Random = UnityEngine.Random;
 using System.Runtime.CompilerServices;
 using EntityStates.Toolbot;
