@@ -487,6 +487,7 @@ namespace RoR2
         public bool isBullseye = true;
         public Collider collider => GetComponent<Collider>();
         public TeamIndex teamIndex => healthComponent ? TeamComponent.GetObjectTeam(healthComponent.gameObject) : TeamIndex.None;
+        private void Awake() { if (!healthComponent) healthComponent = GetComponentInParent<HealthComponent>(); }
         private void OnEnable() => all.Add(this);
         private void OnDisable() => all.Remove(this);
     }

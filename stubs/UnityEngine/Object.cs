@@ -55,6 +55,7 @@ namespace UnityEngine
             return clone;
         }
         public static T FindObjectOfType<T>() where T : Object => Engine.AllSceneComponents().OfType<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.AllSceneComponents().OfType<T>().ToArray();
     }
 
     public class ScriptableObject : Object
