@@ -154,28 +154,25 @@ namespace RoR2
     {
         public static class Items
         {
+            static Items() => Create<ItemDef>(typeof(Items), (d, n) => { d.nameToken = "ITEM_" + n.ToUpperInvariant() + "_NAME"; });
             public static ItemDef AlienHead, ArmorPlate, ArmorReductionOnHit, AttackSpeedOnCrit, AutoCastEquipment, Bandolier, BarrierOnKill, BarrierOnOverHeal, Bear, BeetleGland, Behemoth, BleedOnHit, BleedOnHitAndExplode, BonusGoldPackOnKill, BossDamageBonus, BounceNearby, ChainLightning, Clover, CritGlasses, Crowbar, Dagger, DeathMark, EnergizedOnEquipmentUse, EquipmentMagazine, ExecuteLowHealthElite, ExplodeOnDeath, ExtraLife, FallBoots, Feather, FireRing, FireballsOnHit, Firework, FlatHealth, FocusConvergence, GhostOnKill, GoldOnHit, HeadHunter, HealOnCrit, HealWhileSafe, Hoof, IceRing, Icicle, IgniteOnKill, IncreaseHealing, Infusion, JumpBoost, KillEliteFrenzy, Knurl, LaserTurbine, LightningStrikeOnHit, LunarDagger, LunarPrimaryReplacement, LunarSecondaryReplacement, LunarSpecialReplacement, LunarTrinket, LunarUtilityReplacement, Medkit, Missile, MonstersOnShrineUse, Mushroom, NearbyDamageBonus, NovaOnHeal, NovaOnLowHealth, ParentEgg, Pearl, PersonalShield, Phasing, Plant, RandomDamageZone, RepeatHeal, SecondarySkillMagazine, Seed, ShieldOnly, ShinyPearl, ShockNearby, SiphonOnLowHealth, SlowOnHit, SprintArmor, SprintBonus, SprintOutOfCombat, SprintWisp, Squid, StickyBomb, StunChanceOnHit, Syringe, TPHealingNova, Talisman, Thorns, TitanGoldDuringTP, Tooth, TreasureCache, UseAmbientLevel, UtilitySkillMagazine, WardOnLevel;
         }
         public static class Equipment
         {
+            static Equipment() => Create<EquipmentDef>(typeof(Equipment), (d, n) => { d.nameToken = "EQUIPMENT_" + n.ToUpperInvariant() + "_NAME"; });
             public static EquipmentDef AffixBlue, AffixHaunted, AffixPoison, AffixRed, AffixWhite, BFG, Blackhole, BurnNearby, Cleanse, CommandMissile, CrippleWard, CritOnUse, DeathProjectile, DroneBackup, FireBallDash, Fruit, GainArmor, Gateway, GoldGat, Jetpack, LifestealOnHit, Lightning, Meteor, QuestVolatileBattery, Recycle, Saw, Scanner, TeamWarCry, Tonic;
         }
         public static class Buffs
         {
+            static Buffs() => Create<BuffDef>(typeof(Buffs), (d, n) => { d.canStack = n == "LunarDetonationCharge"; });
             public static BuffDef HiddenInvincibility, ArmorBoost, Slow50, LunarDetonationCharge;
         }
         public static class GameEndings
         {
+            static GameEndings() => Create<GameEndingDef>(typeof(GameEndings), (d, n) => { d.isWin = n == "MainEnding"; });
             public static GameEndingDef MainEnding, ObliterationEnding, StandardLoss;
         }
 
-        static RoR2Content()
-        {
-            Create<ItemDef>(typeof(Items), (d, n) => { d.nameToken = "ITEM_" + n.ToUpperInvariant() + "_NAME"; });
-            Create<EquipmentDef>(typeof(Equipment), (d, n) => { d.nameToken = "EQUIPMENT_" + n.ToUpperInvariant() + "_NAME"; });
-            Create<BuffDef>(typeof(Buffs), (d, n) => { d.canStack = n == "LunarDetonationCharge"; });
-            Create<GameEndingDef>(typeof(GameEndings), (d, n) => { d.isWin = n == "MainEnding"; });
-        }
         static void Create<T>(Type holder, Action<T, string> setup) where T : ScriptableObject
         {
             foreach (var f in holder.GetFields(BindingFlags.Public | BindingFlags.Static))
@@ -186,7 +183,11 @@ namespace RoR2
                 f.SetValue(null, def);
             }
         }
-        static IEnumerable<T> All<T>(Type holder) => holder.GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (T)f.GetValue(null));
+        static IEnumerable<T> All<T>(Type holder)
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(holder.TypeHandle);
+            return holder.GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (T)f.GetValue(null));
+        }
 
         /// <summary>The game's own content pack.</summary>
         internal static ContentPack Pack()

@@ -384,6 +384,7 @@ namespace UnityEngine
         // ---- Instantiate: a deep copy of the hierarchy whose inner references point to the copies ----
         internal static Object Clone(Object original, Transform parent, bool intoScene, Action<GameObject> place = null)
         {
+            if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is GameObject go) return CloneGameObject(go, parent, intoScene, place);
             if (original is Component comp)
             {
