@@ -83,6 +83,7 @@ namespace RoR2
         public static Run StartRun(string firstSceneName, DifficultyIndex difficulty = DifficultyIndex.Normal, ulong seed = 0)
         {
             if (instance) DestroyImmediate(instance.gameObject);
+            if (Stage.instance) DestroyImmediate(Stage.instance.gameObject);
             var go = new GameObject("Run");
             DontDestroyOnLoad(go);
             var run = go.AddComponent<Run>();
