@@ -459,7 +459,10 @@ namespace UnityEngine
             foreach (var f in SerializedFields(from.GetType()))
             {
                 if (from is Object && f.Name == "m_Name" && from is Component) continue;
-                f.SetValue(to, CopyValue(f.GetValue(from), map));
+                var value = f.GetValue(from);
+                var copy = CopyValue(value, map);
+                if (copy == null && value != null) continue; // a type Unity can't serialize: the copy keeps its own initial value
+                f.SetValue(to, copy);
             }
         }
 
