@@ -216,7 +216,7 @@ namespace EntityStates
         void UpdateTrajectoryInfo()
         {
             var ray = GetAimRay();
-            hitPoint = Physics.Raycast(ray, out var hit, maxDistance, LayerIndex.world.mask | LayerIndex.entityPrecise.mask, QueryTriggerInteraction.Ignore)
+            hitPoint = Util.CharacterRaycast(gameObject, ray, out var hit, maxDistance, LayerIndex.world.mask | LayerIndex.entityPrecise.mask, QueryTriggerInteraction.Ignore)
                 ? hit.point : ray.GetPoint(maxDistance);
             travelTime = (hitPoint - ray.origin).magnitude / Math.Max(projectileBaseSpeed, 0.01f);
         }

@@ -337,6 +337,20 @@ namespace RoR2
             return hurtBox && hurtBox.healthComponent ? hurtBox.healthComponent.body : null;
         }
 
+        /// <summary>The nearest hit along the ray that is not one of the body's own colliders.</summary>
+        public static bool CharacterRaycast(GameObject bodyObject, Ray ray, out RaycastHit hitInfo, float maxDistance, LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            hitInfo = default;
+            bool any = false;
+            foreach (var c in Physics.Colliders(layerMask, queryTriggerInteraction))
+            {
+                var t = c.transform;
+                while (t && (!bodyObject || t != bodyObject.transform)) t = t.parent;
+                if (!t && c.Raycast(ray, maxDistance, out var h) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
+            }
+            return any;
+        }
+
         public static Vector2 Vector3XZToVector2XY(Vector3 vector3) => new Vector2(vector3.x, vector3.z);
 
         public static Vector3 ApplySpread(Vector3 aimDirection, float minSpread, float maxSpread, float spreadYawScale, float spreadPitchScale, float bonusYaw = 0f, float bonusPitch = 0f)
