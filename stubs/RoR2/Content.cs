@@ -200,6 +200,7 @@ namespace RoR2
             var game = AssetBundle.Game.LoadAllAssets<GameObject>();
             pack.bodyPrefabs.Add(game.Where(g => g.GetComponent<CharacterBody>()).ToArray());
             pack.masterPrefabs.Add(game.Where(g => g.GetComponent<CharacterMaster>()).ToArray());
+            pack.projectilePrefabs.Add(game.Where(g => g.GetComponent<Projectile.ProjectileController>()).ToArray());
             pack.sceneDefs.Add(AssetBundle.Game.LoadAllAssets<SceneDef>());
             return pack;
         }

@@ -309,21 +309,31 @@ namespace UnityEngine
         internal static IEnumerable<Component> AllSceneComponents() =>
             sceneObjects.ToArray().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.ToArray()).Where(c => !c.destroyed);
 
+        /// <summary>The whole hierarchy is disabled, then told it is destroyed (parents first, everything still
+        /// reachable meanwhile, as in Unity), then removed.</summary>
         internal static void DestroyNow(Object obj)
         {
-            if (!obj) return;
+            if (!obj || dying.Contains(obj)) return;
             if (obj is GameObject go)
             {
-                foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (var c in go.components.ToArray().Reverse()) DestroyComponent(c);
+                var all = Hierarchy(go.transform).ToList();
+                dying.UnionWith(all);
+                foreach (var g in all) foreach (var c in g.components.ToArray()) if (c is Behaviour b && g.inScene) DisableCall(b);
+                foreach (var g in all) foreach (var c in g.components.ToArray()) if (c.awoken && !c.destroyed) Invoke(c, "OnDestroy");
+                foreach (var g in all)
+                {
+                    foreach (var c in g.components) c.destroyed = true;
+                    g.destroyed = true;
+                    sceneObjects.Remove(g);
+                    dying.Remove(g);
+                }
                 go.transform.m_Parent?.children.Remove(go.transform);
-                go.destroyed = true;
-                sceneObjects.Remove(go);
             }
             else if (obj is Transform t) DestroyNow(t.gameObject);
             else if (obj is Component c) { DestroyComponent(c); c.gameObject.components.Remove(c); }
             else obj.destroyed = true;
         }
+        static readonly HashSet<Object> dying = new HashSet<Object>(ReferenceEqualityComparer.Instance);
         static void DestroyComponent(Component c)
         {
             if (c.destroyed) return;
