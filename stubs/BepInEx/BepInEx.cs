@@ -35,7 +35,6 @@ namespace BepInEx
 
     public class BaseUnityPlugin : MonoBehaviour
     {
-        public PluginInfo Info => Bootstrap.Chainloader.PluginInfos.Values.FirstOrDefault(p => p.Instance == this);
     }
 }
 

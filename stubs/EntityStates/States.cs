@@ -51,7 +51,6 @@ namespace EntityStates
         public CharacterDirection characterDirection => outer.GetComponent<CharacterDirection>();
         public ModelLocator modelLocator => outer.GetComponent<ModelLocator>();
         public TeamComponent teamComponent => outer.GetComponent<TeamComponent>();
-        public Rigidbody rigidbody => outer.GetComponent<Rigidbody>();
         public bool isAuthority => true;
         public bool isGrounded => characterMotor && characterMotor.isGrounded;
 
@@ -304,7 +303,6 @@ namespace RoR2
             SetNextState(newNextState);
             return true;
         }
-        public bool HasPendingState() => nextState != null;
         public bool IsInMainState() => state != null && state.GetType() == mainStateType.stateType;
         public static EntityStateMachine FindByCustomName(GameObject gameObject, string customName) =>
             gameObject.GetComponents<EntityStateMachine>().FirstOrDefault(m => m.customName == customName);

@@ -104,10 +104,8 @@ namespace RoR2
         {
             public Vector3 direction;
             public Vector3 point;
-            public Vector3 surfaceNormal;
             public float distance;
             public Collider collider;
-            public HurtBox hitHurtBox;
             public GameObject entityObject;
         }
         public GameObject owner;
@@ -261,7 +259,6 @@ namespace RoR2
             if (filterByDistinctEntity) candidates = candidates.GroupBy(h => h.healthComponent).Select(g => g.First()).ToList();
         }
 
-        public void FilterOutGameObject(GameObject gameObject) => candidates.RemoveAll(h => h.healthComponent && h.healthComponent.gameObject == gameObject);
         public IEnumerable<HurtBox> GetResults() => candidates;
     }
 
@@ -372,7 +369,7 @@ namespace RoR2
     public class LimbMatcher : MonoBehaviour
     {
         [Serializable]
-        public struct LimbPair { public Transform originalTransform; public string targetChildLimb; public float originalLimbLength; }
+        public struct LimbPair { public Transform originalTransform; public string targetChildLimb; }
         public LimbPair[] limbPairs = new LimbPair[0];
     }
 
@@ -478,7 +475,6 @@ namespace RoR2.Projectile
         public GameObject owner;
         public GameObject target;
         public float procCoefficient = 1f;
-        public GameObject ghostPrefab;
     }
 
     public class ProjectileDamage : MonoBehaviour

@@ -23,7 +23,6 @@ namespace RoR2
         public static TeamMask all => new TeamMask { a = 0x1F };
         public static TeamMask allButNeutral => new TeamMask { a = 0x1E };
         public bool HasTeam(TeamIndex team) => team >= 0 && (a & (1 << (int)team)) != 0;
-        public void AddTeam(TeamIndex team) { if (team >= 0) a |= (byte)(1 << (int)team); }
         public void RemoveTeam(TeamIndex team) { if (team >= 0) a &= (byte)~(1 << (int)team); }
     }
 
@@ -152,9 +151,7 @@ namespace RoR2
         public InputBankTest inputBank => GetComponent<InputBankTest>();
         public SkillLocator skillLocator => GetComponent<SkillLocator>();
         public ModelLocator modelLocator => GetComponent<ModelLocator>();
-        public EquipmentSlot equipmentSlot => GetComponent<EquipmentSlot>();
         public Vector3 corePosition => transform.position + Vector3.up;
-        public Vector3 footPosition => transform.position;
         public Vector3 aimOrigin => transform.position + Vector3.up * 1.5f;
         public bool isPlayerControlled => master && master.playerCharacterMasterController;
         public bool hasEffectiveAuthority => true;
@@ -365,7 +362,6 @@ namespace RoR2
         GameObject bodyInstanceObject;
         public Inventory inventory => GetComponent<Inventory>();
         public PlayerCharacterMasterController playerCharacterMasterController => GetComponent<PlayerCharacterMasterController>();
-        public bool hasBody => bodyInstanceObject;
         public CharacterBody GetBody() => bodyInstanceObject ? bodyInstanceObject.GetComponent<CharacterBody>() : null;
         public GameObject GetBodyObject() => bodyInstanceObject ? bodyInstanceObject : null;
 
@@ -444,7 +440,6 @@ namespace RoR2
         public Transform modelTransform;
         public Transform modelBaseTransform;
         public bool normalizeToFloor;
-        public bool autoUpdateModelTransform = true;
     }
 
     public class CharacterModel : MonoBehaviour
@@ -454,8 +449,6 @@ namespace RoR2
         {
             public Renderer renderer;
             public Material defaultMaterial;
-            public bool ignoreOverlays;
-            public bool hideOnDeath;
         }
         public CharacterBody body;
         public RendererInfo[] baseRendererInfos = new RendererInfo[0];
@@ -476,8 +469,6 @@ namespace RoR2
         public struct NameTransformPair { public string name; public Transform transform; }
         public NameTransformPair[] transformPairs = new NameTransformPair[0];
         public Transform FindChild(string childName) => transformPairs.FirstOrDefault(p => p.name == childName).transform;
-        public GameObject FindChildGameObject(string childName) { var t = FindChild(childName); return t ? t.gameObject : null; }
-        public int FindChildIndex(string childName) => Array.FindIndex(transformPairs, p => p.name == childName);
     }
 
     public class HurtBox : MonoBehaviour
@@ -568,7 +559,6 @@ namespace RoR2
             public bool down;
             public bool wasDown;
             public bool justPressed => down && !wasDown;
-            public bool justReleased => !down && wasDown;
             public void PushState(bool newState) { wasDown = down; down = newState; }
         }
         public Vector3 moveVector;
@@ -588,7 +578,6 @@ namespace RoR2
     {
         public int intVal;
         public LayerMask mask => 1 << intVal;
-        public LayerMask collisionMask => ~0;
         public static readonly LayerIndex defaultLayer = new LayerIndex { intVal = 0 };
         public static readonly LayerIndex body = new LayerIndex { intVal = 8 };
         public static readonly LayerIndex world = new LayerIndex { intVal = 11 };

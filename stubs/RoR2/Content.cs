@@ -44,10 +44,7 @@ namespace RoR2
         public float cooldown = 45f;
         public bool canDrop = true;
         public bool isLunar;
-        public bool isBoss;
         public bool enigmaCompatible;
-        public bool appearsInSinglePlayer = true;
-        public bool appearsInMultiPlayer = true;
         public GameObject pickupModelPrefab;
         public Sprite pickupIconSprite;
     }
@@ -57,9 +54,7 @@ namespace RoR2
         public BuffIndex buffIndex = BuffIndex.None;
         public bool canStack;
         public bool isDebuff;
-        public bool isHidden;
         public Color buffColor = Color.white;
-        public Sprite iconSprite;
     }
 
     public class UnlockableDef : ScriptableObject
@@ -67,14 +62,12 @@ namespace RoR2
         public string cachedName;
         public string nameToken;
         public bool hidden;
-        public Sprite achievementIcon;
     }
 
     public class SurvivorDef : ScriptableObject
     {
         public string cachedName;
         public GameObject bodyPrefab;
-        public GameObject displayPrefab;
         public UnlockableDef unlockableDef;
         public string displayNameToken;
         public string descriptionToken;
@@ -93,7 +86,6 @@ namespace RoR2
         public string nameToken;
         public UnlockableDef unlockableDef;
         public GameObject rootObject;
-        public SkinDef[] baseSkins = new SkinDef[0];
         public CharacterModel.RendererInfo[] rendererInfos = new CharacterModel.RendererInfo[0];
         public MeshReplacement[] meshReplacements = new MeshReplacement[0];
     }
@@ -123,7 +115,6 @@ namespace RoR2
     public struct DisplayRuleGroup
     {
         public ItemDisplayRule[] rules;
-        public bool isEmpty => rules == null || rules.Length == 0;
     }
 
     public class ItemDisplayRuleSet : ScriptableObject
@@ -212,14 +203,12 @@ namespace RoR2
         public static int itemCount => itemDefs.Length;
         public static IEnumerable<ItemDef> allItemDefs => itemDefs;
         public static ItemDef GetItemDef(ItemIndex itemIndex) => itemIndex >= 0 && (int)itemIndex < itemDefs.Length ? itemDefs[(int)itemIndex] : null;
-        public static ItemIndex FindItemIndex(string name) => itemDefs.FirstOrDefault(d => d.name == name)?.itemIndex ?? ItemIndex.None;
         internal static void SetItemDefs(ItemDef[] defs) { itemDefs = defs; for (int i = 0; i < defs.Length; i++) defs[i].itemIndex = (ItemIndex)i; }
     }
 
     public static class EquipmentCatalog
     {
         static EquipmentDef[] equipmentDefs = new EquipmentDef[0];
-        public static int equipmentCount => equipmentDefs.Length;
         public static EquipmentDef GetEquipmentDef(EquipmentIndex index) => index >= 0 && (int)index < equipmentDefs.Length ? equipmentDefs[(int)index] : null;
         public static IEnumerable<EquipmentDef> allEquipmentDefs => equipmentDefs;
         internal static void SetEquipmentDefs(EquipmentDef[] defs) { equipmentDefs = defs; for (int i = 0; i < defs.Length; i++) defs[i].equipmentIndex = (EquipmentIndex)i; }
@@ -237,7 +226,6 @@ namespace RoR2
     public static class BodyCatalog
     {
         static GameObject[] bodyPrefabs = new GameObject[0];
-        public static IEnumerable<GameObject> allBodyPrefabs => bodyPrefabs;
         public static GameObject GetBodyPrefab(BodyIndex index) => index >= 0 && (int)index < bodyPrefabs.Length ? bodyPrefabs[(int)index] : null;
         public static BodyIndex FindBodyIndex(string bodyName) => (BodyIndex)Array.FindIndex(bodyPrefabs, b => b.name == bodyName);
         public static BodyIndex FindBodyIndex(GameObject bodyObject) => bodyObject ? FindBodyIndex(bodyObject.name.Replace("(Clone)", "")) : BodyIndex.None;
@@ -255,26 +243,6 @@ namespace RoR2
         public static GameObject FindMasterPrefab(string name) => masterPrefabs.FirstOrDefault(m => m.name == name);
     }
 
-    public static class SurvivorCatalog
-    {
-        internal static SurvivorDef[] survivorDefs = new SurvivorDef[0];
-        public static IEnumerable<SurvivorDef> allSurvivorDefs => survivorDefs;
-        public static SurvivorDef FindSurvivorDefFromBody(GameObject body) => survivorDefs.FirstOrDefault(s => s.bodyPrefab == body);
-    }
-
-    public static class UnlockableCatalog
-    {
-        internal static UnlockableDef[] unlockableDefs = new UnlockableDef[0];
-        public static UnlockableDef GetUnlockableDef(string name) => unlockableDefs.FirstOrDefault(u => u.cachedName == name);
-    }
-
-    public static class SkillCatalog
-    {
-        internal static SkillDef[] skillDefs = new SkillDef[0];
-        internal static SkillFamily[] skillFamilies = new SkillFamily[0];
-        public static IEnumerable<SkillDef> allSkillDefs => skillDefs;
-        public static IEnumerable<SkillFamily> allSkillFamilies => skillFamilies;
-    }
 }
 
 namespace RoR2.ContentManagement
@@ -364,10 +332,6 @@ namespace RoR2.ContentManagement
             BuffCatalog.SetBuffDefs(packs.SelectMany(p => p.buffDefs).ToArray());
             BodyCatalog.SetBodyPrefabs(packs.SelectMany(p => p.bodyPrefabs).ToArray());
             MasterCatalog.masterPrefabs = packs.SelectMany(p => p.masterPrefabs).ToArray();
-            SurvivorCatalog.survivorDefs = packs.SelectMany(p => p.survivorDefs).ToArray();
-            UnlockableCatalog.unlockableDefs = packs.SelectMany(p => p.unlockableDefs).ToArray();
-            SkillCatalog.skillDefs = packs.SelectMany(p => p.skillDefs).ToArray();
-            SkillCatalog.skillFamilies = packs.SelectMany(p => p.skillFamilies).ToArray();
             foreach (var prefab in packs.SelectMany(p => p.networkedObjectPrefabs.Concat(p.bodyPrefabs).Concat(p.masterPrefabs).Concat(p.projectilePrefabs)))
                 UnityEngine.Networking.NetworkServer.RegisterPrefab(prefab);
             onContentPacksAssigned?.Invoke();

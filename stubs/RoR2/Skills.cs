@@ -32,7 +32,6 @@ namespace RoR2
 
         public string skillName;
         [SerializeField] private Skills.SkillFamily _skillFamily;
-        public Skills.SkillFamily skillFamily => _skillFamily;
         public Skills.SkillDef baseSkill { get; private set; }
         public Skills.SkillDef skillDef { get; private set; }
         public EntityStateMachine stateMachine { get; private set; }
@@ -123,7 +122,6 @@ namespace RoR2.Skills
         public int requiredStock = 1;
         public int stockToConsume = 1;
         public bool mustKeyPress;
-        public bool isCombatSkill = true;
         public bool cancelSprintingOnActivation = true;
 
         public virtual bool IsReady(GenericSkill skillSlot) => skillSlot.stock >= requiredStock;

@@ -20,7 +20,7 @@ namespace RoR2.UI
         [Serializable]
         public struct SpritePosition { public RectTransform target; public Vector3 zeroPosition; public Vector3 onePosition; }
         [Serializable]
-        public struct SkillStockSpriteDisplay { public GameObject target; public SkillSlot skillSlot; public int minimumStockCountToBeValid; public int maximumStockCountToBeValid; }
+        public struct SkillStockSpriteDisplay { public GameObject target; public SkillSlot skillSlot; }
         public SpritePosition[] spriteSpreadPositions = new SpritePosition[0];
         public SkillStockSpriteDisplay[] skillStockSpriteDisplays = new SkillStockSpriteDisplay[0];
         public float maxSpreadAngle = 1f;

@@ -17,8 +17,6 @@ namespace RoR2
     {
         readonly System.Random rng;
         public Xoroshiro128Plus(ulong seed) { rng = new System.Random((int)(seed ^ (seed >> 32))); }
-        public float nextNormalizedFloat => (float)rng.NextDouble();
-        public int RangeInt(int minInclusive, int maxExclusive) => rng.Next(minInclusive, maxExclusive);
         public T NextElementUniform<T>(List<T> list) => list[rng.Next(list.Count)];
         public T NextElementUniform<T>(T[] array) => array[rng.Next(array.Length)];
     }
@@ -47,7 +45,6 @@ namespace RoR2
     public class GameEndingDef : ScriptableObject
     {
         public bool isWin;
-        public string endingTextToken;
     }
 
     public class RunReport
@@ -141,14 +138,12 @@ namespace RoR2
         public SceneType sceneType = SceneType.Stage;
         public string nameToken;
         public SceneDef[] destinations = new SceneDef[0];
-        public string baseSceneName => string.IsNullOrEmpty(baseSceneNameOverride) ? cachedName : baseSceneNameOverride;
     }
 
     public static class SceneCatalog
     {
         public static SceneDef GetSceneDefFromSceneName(string sceneName) =>
             AssetBundle.Game.LoadAllAssets<SceneDef>().FirstOrDefault(s => s.cachedName == sceneName);
-        public static SceneDef mostRecentSceneDef => Stage.instance ? Stage.instance.sceneDef : null;
     }
 
     public class Stage : MonoBehaviour
@@ -311,7 +306,6 @@ namespace RoR2
         public class SimpleChatMessage : ChatMessageBase
         {
             public string baseToken;
-            public string[] paramTokens;
             public override string ConstructChatString() => Language.GetString(baseToken);
         }
         static readonly List<string> log = new List<string>();
@@ -359,8 +353,6 @@ namespace RoR2
     public static class LocalUserManager
     {
         static readonly List<LocalUser> users = new List<LocalUser>();
-        public static IReadOnlyList<LocalUser> readOnlyLocalUsersList => users;
-        public static LocalUser GetFirstLocalUser() => users.FirstOrDefault();
         /// <summary>Host side: signs a user in; the achievements it hasn't earned start tracking.</summary>
         public static LocalUser AddUser(UserProfile profile)
         {

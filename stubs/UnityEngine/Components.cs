@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public class Shader : Object { }
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
     public class Mesh : Object { }
 
@@ -51,12 +50,10 @@ namespace UnityEngine
         public Color startColor = Color.white;
         public Color endColor = Color.white;
         public Vector3[] positions = new Vector3[0];
-        public int positionCount => positions.Length;
         public void SetPositions(Vector3[] points) => positions = points.ToArray();
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
-    public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; public float range = 10f; }
+    public class Light : Behaviour { }
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 
@@ -88,13 +85,10 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string[] layerNames = { "Base Layer" };
-        public float speed = 1f;
         float[] weights;
         readonly Dictionary<int, string> states = new Dictionary<int, string>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         float[] Weights => weights ??= layerNames.Select(_ => 1f).ToArray();
-        public int layerCount => layerNames.Length;
         public int GetLayerIndex(string layerName) => Array.IndexOf(layerNames, layerName);
         public float GetLayerWeight(int layerIndex) => layerIndex >= 0 && layerIndex < Weights.Length ? Weights[layerIndex] : 0f;
         public void SetLayerWeight(int layerIndex, float weight) { if (layerIndex >= 0 && layerIndex < Weights.Length) Weights[layerIndex] = Mathf.Clamp01(weight); }
@@ -103,9 +97,6 @@ namespace UnityEngine
         public void CrossFadeInFixedTime(string stateName, float duration, int layer = -1) => Play(stateName, layer);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { stateName = states.TryGetValue(layer, out var s) ? s : null };
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
     }
 
     // ---------------- physics ----------------
@@ -125,7 +116,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal abstract bool Raycast(Ray ray, float maxDistance, out RaycastHit hit);
         public abstract Vector3 ClosestPoint(Vector3 point);
         internal bool Overlaps(Vector3 center, float radius) => (ClosestPoint(center) - center).sqrMagnitude <= radius * radius;
@@ -204,7 +194,6 @@ namespace UnityEngine
     {
         public float mass = 1f;
         public Vector3 velocity;
-        public bool isKinematic;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             velocity += mode == ForceMode.Impulse || mode == ForceMode.Force ? force / Math.Max(mass, 0.0001f) : force;

@@ -20,7 +20,6 @@ namespace UnityEngine.Networking
     {
         public bool isServer => NetworkServer.active;
         public bool hasAuthority => true;
-        public bool isLocalPlayer => false;
     }
 
     public static class NetworkServer
@@ -90,7 +89,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager
@@ -123,7 +121,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public bool preserveAspect;
-        public float fillAmount = 1f;
     }
     public class RawImage : Graphic { public Texture texture; }
 }

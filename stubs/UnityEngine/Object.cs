@@ -120,7 +120,6 @@ namespace UnityEngine
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -158,7 +157,6 @@ namespace UnityEngine
         public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -180,14 +178,9 @@ namespace UnityEngine
                 if (value) Engine.EnableCall(this); else Engine.DisableCall(this);
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
-    public class MonoBehaviour : Behaviour
-    {
-        public Coroutine StartCoroutine(IEnumerator routine) { Engine.coroutines.Add((this, routine)); return new Coroutine(); }
-    }
-    public class Coroutine { }
+    public class MonoBehaviour : Behaviour { }
 
     public class Transform : Component, IEnumerable
     {
@@ -199,7 +192,6 @@ namespace UnityEngine
 
         public Transform parent { get => m_Parent; set => SetParent(value); }
         public Transform root => m_Parent == null ? this : m_Parent.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public Transform Find(string n)
@@ -232,7 +224,6 @@ namespace UnityEngine
             get => m_Parent == null ? localRotation : m_Parent.rotation * localRotation;
             set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
@@ -244,8 +235,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
     }
 
     /// <summary>The stand-in's player loop: what the engine does each frame, and its scene.</summary>
@@ -254,7 +243,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<(Object obj, float time)> timedDestroys = new List<(Object, float)>();
-        internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new List<(MonoBehaviour, IEnumerator)>();
         /// <summary>Work the host runs at the end of a frame (e.g. a scene change).</summary>
         public static readonly List<Action> endOfFrame = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -352,8 +340,6 @@ namespace UnityEngine
             foreach (var name in new[] { "FixedUpdate", "Update", "LateUpdate" })
                 foreach (var b in behaviours)
                     if (b.started && Live(b)) Invoke(b, name);
-            foreach (var (owner, routine) in coroutines.ToArray())
-                if (!Live(owner) || !routine.MoveNext()) coroutines.Remove((owner, routine));
             Time.time += Time.deltaTime;
             Time.frameCount++;
             Input.EndFrame();
@@ -381,14 +367,6 @@ namespace UnityEngine
         {
             foreach (var go in sceneObjects.ToArray())
                 if (go && go.transform.parent == null && !go.dontDestroyOnLoad) DestroyNow(go);
-        }
-
-        /// <summary>Clears the whole scene and the frame clock (between independent runs of the host).</summary>
-        public static void Reset()
-        {
-            foreach (var go in sceneObjects.ToArray()) if (go && go.transform.parent == null) DestroyNow(go);
-            sceneObjects.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); coroutines.Clear(); endOfFrame.Clear();
-            Time.time = 0; Time.frameCount = 0;
         }
 
         // ---- Instantiate: a deep copy of the hierarchy whose inner references point to the copies ----
@@ -421,7 +399,7 @@ namespace UnityEngine
                 {
                     var ct = (Transform)pair.Value;
                     ct.localPosition = ot.localPosition; ct.localRotation = ot.localRotation; ct.localScale = ot.localScale;
-                    if (ot is RectTransform ort && ct is RectTransform crt) { crt.pivot = ort.pivot; crt.anchoredPosition = ort.anchoredPosition; crt.sizeDelta = ort.sizeDelta; }
+                    if (ot is RectTransform ort && ct is RectTransform crt) crt.pivot = ort.pivot;
                 }
                 else if (pair.Key is Component oc) CopyFields(oc, pair.Value, map);
             }
