@@ -335,18 +335,10 @@ namespace RoR2
         }
 
         /// <summary>The nearest hit along the ray that is not one of the body's own colliders.</summary>
-        public static bool CharacterRaycast(GameObject bodyObject, Ray ray, out RaycastHit hitInfo, float maxDistance, LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        {
-            hitInfo = default;
-            bool any = false;
-            foreach (var c in Physics.Colliders(layerMask, queryTriggerInteraction))
-            {
-                var t = c.transform;
-                while (t && (!bodyObject || t != bodyObject.transform)) t = t.parent;
-                if (!t && c.Raycast(ray, maxDistance, out var h) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
-            }
-            return any;
-        }
+        public static bool CharacterRaycast(GameObject bodyObject, Ray ray, out RaycastHit hitInfo, float maxDistance, LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction) =>
+            Physics.Nearest(Physics.Colliders(layerMask, queryTriggerInteraction).Where(c => !bodyObject || !Under(c.transform, bodyObject.transform)),
+                ray, maxDistance, out hitInfo);
+        static bool Under(Transform t, Transform ancestor) { for (; t; t = t.parent) if (t == ancestor) return true; return false; }
 
         public static Vector2 Vector3XZToVector2XY(Vector3 vector3) => new Vector2(vector3.x, vector3.z);
 

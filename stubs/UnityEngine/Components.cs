@@ -206,11 +206,15 @@ namespace UnityEngine
         internal static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction q) =>
             Engine.AllSceneComponents().OfType<Collider>().Where(c => c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0 && !(c.isTrigger && q == QueryTriggerInteraction.Ignore));
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
+            Nearest(Colliders(layerMask, queryTriggerInteraction), ray, maxDistance, out hitInfo);
+
+        /// <summary>The nearest hit of the ray among the colliders.</summary>
+        internal static bool Nearest(IEnumerable<Collider> colliders, Ray ray, float maxDistance, out RaycastHit hitInfo)
         {
             hitInfo = default;
             bool any = false;
-            foreach (var c in Colliders(layerMask, queryTriggerInteraction))
+            foreach (var c in colliders)
                 if (c.Raycast(ray, maxDistance, out var h) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
             return any;
         }
