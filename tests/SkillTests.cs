@@ -97,6 +97,10 @@ namespace MELT.Tests
             Assert.True(near.HasBuff(RoR2Content.Buffs.Slow50));
             var tracers = Object.FindObjectsOfType<CustomTracer>();
             Assert.Equal(2, tracers.Length);
+            Engine.Tick(1);
+            var muzzle = body.GetComponent<MELTComponent>().childLocator.FindChild("LaserMuzzle").position;
+            Assert.All(tracers, t => Assert.Equal(muzzle, t.target.positions[0]));
+            Assert.All(tracers, t => Assert.InRange(t.target.positions[1].z, 9f, 10.5f));
             Engine.Run(1f);
             Assert.All(tracers, t => Assert.False(t));
             Assert.True(tracers[0].target.startColor.a <= 0.05f);

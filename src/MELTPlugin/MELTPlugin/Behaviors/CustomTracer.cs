@@ -25,6 +25,8 @@ namespace MELTPlugin
 			{
 				if (target)
 				{
+					EffectComponent effect = GetComponent<EffectComponent>();
+					if (effect) { startPoint = effect.effectData.start; endPoint = effect.effectData.origin; }
 					target.SetPositions(new Vector3[] { startPoint, endPoint });
 					resolved = true;
 					return;
