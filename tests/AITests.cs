@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MELTExample;
 using MELTPlugin;
+using MELTPlugin.States;
 using RoR2;
 using UnityEngine;
 using Xunit;
@@ -11,32 +12,27 @@ namespace MELT.Tests
     {
         static (CharacterBody monster, MELTAI ai) SpawnNearPlayer(string master = "MELTMonsterMaster")
         {
-            var player = Game.StartWithMELT();
-            var monster = Host.SpawnMonster(master, player.transform.position + new Vector3(0f, 0f, 8f));
-            Engine.Run(2.5f); // past its spawn state
+            var player = Game.StartWithMELT("golemplains");
+            var monster = Host.SpawnMonster(master, player.transform.position + new Vector3(0f, 0f, 6f));
+            Engine.Tick(1); // the AI has found the player; the monster is still in its spawn state
             return (monster, monster.master.GetComponent<MELTAI>());
         }
         static string Driver(MELTAI ai) => ai.skillDriverEvaluation.dominantSkillDriver.customName;
 
-        [Fact] // J19
-        public void HeatPicksTheDriverThatPressesItsSkill()
+        [Theory] // J19: from its own spawn, at heat 0 it retools on the press held through its spawn state, dashes in, hurts the player and heats up
+        [InlineData("MELTMonsterMaster"), InlineData("MELTMonsterInvaderMaster")]
+        public void MonsterFromItsOwnSpawnUsesItsSkillsOnThePlayer(string master)
         {
-            var (monster, ai) = SpawnNearPlayer();
-            var bank = monster.inputBank;
-            Game.SetHeat(monster, 10);
-            Engine.Tick(12);
+            var (monster, ai) = SpawnNearPlayer(master);
+            var player = Host.localUser.cachedBody;
             Assert.Equal("Retool", Driver(ai));
-            Assert.True(bank.skill4.down);
-            Game.SetHeat(monster, 50);
-            Engine.Tick(12);
-            Assert.Equal("Dash", Driver(ai));
-            Assert.True(bank.skill3.down && !bank.skill4.down);
-            Game.SetHeat(monster, 96);
-            Engine.Tick(12);
-            Assert.Equal("Retool", Driver(ai));
-            Assert.True(bank.skill4.down && !bank.skill3.down);
-            Engine.Run(0.3f);
+            Engine.Run(2.2f);
             Assert.Same(MELTContentPackProvider.skillLaser, monster.skillLocator.primary.skillDef);
+            Assert.Equal("Dash", Driver(ai));
+            Assert.IsType<MelTDashVent>(Game.Machine(monster, "Body").state);
+            Engine.Run(7.5f);
+            Assert.True(player.healthComponent.health < player.healthComponent.fullHealth);
+            Assert.True(Game.Heat(monster) > 0);
         }
 
         [Fact] // J19: retool counts at or past its bounds (15, 95), a heat driver only within its range (Dash 0..60)

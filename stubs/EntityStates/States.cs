@@ -146,14 +146,15 @@ namespace EntityStates
                 characterMotor.velocity = new Vector3(characterMotor.velocity.x, characterBody.jumpPower, characterMotor.velocity.z);
             var sl = skillLocator;
             if (!sl) return;
-            HandleSkill(sl.primary, input.skill1);
-            HandleSkill(sl.secondary, input.skill2);
-            HandleSkill(sl.utility, input.skill3);
-            HandleSkill(sl.special, input.skill4);
+            HandleSkill(sl.primary, ref input.skill1);
+            HandleSkill(sl.secondary, ref input.skill2);
+            HandleSkill(sl.utility, ref input.skill3);
+            HandleSkill(sl.special, ref input.skill4);
         }
-        static void HandleSkill(GenericSkill slot, InputBankTest.ButtonState button)
+        /// <summary>A held key fires its skill; a must-key-press skill only once a press (the press is claimed when a skill executes).</summary>
+        static void HandleSkill(GenericSkill slot, ref InputBankTest.ButtonState button)
         {
-            if (slot && slot.skillDef && button.down && (!slot.skillDef.mustKeyPress || button.justPressed)) slot.ExecuteIfReady();
+            if (slot && slot.skillDef && button.down && (!slot.skillDef.mustKeyPress || !button.hasPressBeenClaimed) && slot.ExecuteIfReady()) button.hasPressBeenClaimed = true;
         }
     }
 

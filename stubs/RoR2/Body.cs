@@ -558,6 +558,7 @@ namespace RoR2
         {
             public bool down;
             public bool wasDown;
+            public bool hasPressBeenClaimed; // a skill has fired on this press
             public bool justPressed => down && !wasDown;
             public void PushState(bool newState) { wasDown = down; down = newState; }
         }
@@ -570,6 +571,7 @@ namespace RoR2
         private void LateUpdate()
         {
             skill1.wasDown = skill1.down; skill2.wasDown = skill2.down; skill3.wasDown = skill3.down; skill4.wasDown = skill4.down;
+            skill1.hasPressBeenClaimed &= skill1.down; skill2.hasPressBeenClaimed &= skill2.down; skill3.hasPressBeenClaimed &= skill3.down; skill4.hasPressBeenClaimed &= skill4.down;
             jump.wasDown = jump.down; sprint.wasDown = sprint.down; interact.wasDown = interact.down; activateEquipment.wasDown = activateEquipment.down;
         }
     }
