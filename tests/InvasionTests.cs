@@ -5,7 +5,6 @@ using MELTExample;
 using MELTPlugin;
 using RoR2;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace MELT.Tests
@@ -14,23 +13,11 @@ namespace MELT.Tests
     {
         static readonly DifficultyIndex typhoon = DifficultyCatalog.AddDifficulty(new DifficultyDef(4f, "Typhoon"));
 
-        // The scene objects the invasion looks up: the artifact formula in Void Fields, the carved display in Siren's Call.
-        static void SceneObjects(Scene previous, Scene next)
-        {
-            if (next.name == "arena") new GameObject("HOLDER: Artifact Formula");
-            if (next.name != "shipgraveyard") return;
-            var display = new GameObject("ArtifactFormulaDisplayCarvedLeft");
-            for (int i = 0; i < 11; i++) new GameObject("Tablet" + i).transform.SetParent(display.transform);
-            display.transform.GetChild(10).gameObject.AddComponent<MeshFilter>();
-            display.transform.GetChild(10).gameObject.AddComponent<MeshCollider>();
-        }
-
         static CharacterBody Renegade() => Object.FindObjectsOfType<CharacterBody>().Single(b => b.baseNameToken == "MELT_INVASION_NAME");
 
         [Fact] // J16
         public void BrokenRobotTakesPlayersToSirensCallWhereTheRenegadeInvades()
         {
-            SceneManager.activeSceneChanged += SceneObjects;
             Stage.playerSpawnPosition = new Vector3(93f, 0f, 220f);
             try
             {
@@ -77,7 +64,6 @@ namespace MELT.Tests
             }
             finally
             {
-                SceneManager.activeSceneChanged -= SceneObjects;
                 Stage.playerSpawnPosition = Vector3.zero;
                 MELTPlugin.MELTPlugin.tabletFixedSession = false;
             }

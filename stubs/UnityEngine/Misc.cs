@@ -97,10 +97,12 @@ namespace UnityEngine.SceneManagement
         /// <summary>Fired when a newly loaded scene becomes active, before its objects start.</summary>
         public static event Action<Scene, Scene> activeSceneChanged;
         public static Scene GetActiveScene() => active;
-        /// <summary>Host side: unloads the scene's objects and makes the named scene active.</summary>
+        /// <summary>Host side: unloads the scene's objects, loads the named scene's (resources.json's `scenes/name`) and makes it active.</summary>
         public static void LoadScene(string sceneName)
         {
             Engine.UnloadScene();
+            var objects = AssetBundle.Game.LoadAsset<GameObject>("scenes/" + sceneName);
+            if (objects) Object.Instantiate(objects);
             var previous = active;
             active = new Scene { name = sceneName };
             activeSceneChanged?.Invoke(previous, active);
