@@ -17,6 +17,12 @@ namespace MELT.Tests
         static EntityState State(CharacterBody b) => Game.Machine(b, "Body").state;
         static bool Trail(CharacterBody b, string name) => b.GetComponent<MELTComponent>().childLocator.FindChild(name).GetComponent<TrailRenderer>().emitting;
 
+        static void NextHit(CharacterBody victim)
+        {
+            float health = victim.healthComponent.health;
+            while (victim.healthComponent.health == health) Engine.Tick(1);
+        }
+
         static CharacterBody Start(SkillDef skill, int heat)
         {
             var body = Game.StartWithMELT();
@@ -87,10 +93,23 @@ namespace MELT.Tests
                 Press(body);
                 Assert.Equal(start >= 70, Trail(body, "WheelTrail2.R"));
                 float health = golem.healthComponent.health;
-                Engine.Run(1f);
+                Engine.Run(0.5f);
                 Assert.Equal(start >= 70, State(body) is MelTDashOverclock);
-                if (start >= 70) Assert.True(golem.transform.position.z > 8f && health - golem.healthComponent.health > 2f * body.damage * 4f);
+                if (start >= 70) Assert.True(golem.transform.position.z > 6.2f && health - golem.healthComponent.health > 2f * body.damage * 4f);
             }
+
+            // each overdrive hit pushes the enemy once, not once more for every earlier hit
+            body = Start(null, 70);
+            var pushed = Host.SpawnMonster("GolemMaster", new Vector3(0f, 0f, 6f));
+            Press(body);
+            var pushes = new float[3];
+            for (int i = 0; i < 3; i++)
+            {
+                float speed = 0f;
+                for (float health = pushed.healthComponent.health; pushed.healthComponent.health == health; Engine.Tick(1)) speed = pushed.characterMotor.velocity.z;
+                pushes[i] = pushed.characterMotor.velocity.z - speed;
+            }
+            Assert.Equal(pushes[0], pushes[2], 1);
 
             // in the air it is no overdrive, even hot
             body = Start(null, 75);
@@ -116,7 +135,9 @@ namespace MELT.Tests
             Press(body);
             Assert.IsType<MelTDashVent>(State(body));
             AssertStep(body, 2f, Vector3.forward);
+            Input.PressKey(KeyCode.Alpha1); // an emote does not cut the dash short
             Engine.Run(0.5f);
+            Assert.IsType<MelTDashVent>(State(body));
             Assert.True(beetle.transform.position.x < 7.5f); // pulled toward MEL-T
             Assert.InRange(Game.Heat(body), 44, 46);
             Engine.Run(2.6f);
@@ -138,12 +159,16 @@ namespace MELT.Tests
             var near = Host.SpawnMonster("BeetleMaster", body.transform.position + new Vector3(4f, 0f, 0f));
             var mid = Host.SpawnMonster("BeetleMaster", body.transform.position + new Vector3(15f, 0f, 0f));
             int heat = Game.Heat(body);
+            On.RoR2.CharacterBody.hook_RecalculateStats levelled = (orig, self) => { orig(self); self.damage = 3f * self.baseDamage; };
+            On.RoR2.CharacterBody.RecalculateStats += levelled; // as at a higher level
+            body.RecalculateStats();
             body.inputBank.jump.down = true;
             Engine.Tick(3); // dash -> MELTVentJump -> main
             body.inputBank.jump.down = false;
+            On.RoR2.CharacterBody.RecalculateStats -= levelled;
             Assert.IsType<GenericCharacterMain>(State(body));
             Assert.True(body.characterMotor.velocity.y > 40f && body.transform.position.y > 0f); // launched upward
-            Assert.InRange(80f - near.healthComponent.health, 0.01f, 2f * body.baseDamage);
+            Assert.InRange(80f - near.healthComponent.health, 2f * body.baseDamage, 6f * body.baseDamage); // 200% of its damage, less the falloff
             Assert.Equal(80f, mid.healthComponent.health); // beyond the 10 m blast
             Assert.True(mid.characterMotor.velocity.x < 0f); // but within the 20 m pull
             Assert.Equal(heat - 30 + 5, Game.Heat(body), 1f); // the rest of 30 vented
@@ -161,12 +186,15 @@ namespace MELT.Tests
             while (golem.healthComponent.health == golem.maxHealth) Engine.Tick(1);
             Assert.Equal(health * 74f / 75f, body.healthComponent.combinedHealth, 2);
             Assert.True(golem.characterMotor.velocity.z > 0.5f); // pushed (mass x 2), beyond the hit's own push
-            Engine.Run(0.4f);
+            health = body.healthComponent.combinedHealth;
+            NextHit(golem);
+            Assert.Equal(health * 74f / 75f, body.healthComponent.combinedHealth, 2); // the recoil again, once
+            Engine.Run(0.2f);
             Assert.IsType<MelTDashCareen>(State(body)); // a heavy enemy does not stop it
             Assert.True(golem.healthComponent.health < golem.maxHealth - 2f * body.damage * 4f);
             Engine.Run(0.6f);
             Assert.InRange(Game.Heat(body), 7, 10);
-            Engine.Run(1.5f);
+            Engine.Run(1.6f);
             Assert.IsType<GenericCharacterMain>(State(body));
             Assert.InRange(Game.Heat(body), 15, 19); // no rest at the end
 

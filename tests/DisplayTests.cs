@@ -69,6 +69,7 @@ namespace MELT.Tests
             Assert.Equal(1f, controller.maxSpreadAngle);
             Assert.Equal(new[] { "Left", "Right" }, controller.spriteSpreadPositions.Select(p => p.target.name));
             Assert.All(controller.spriteSpreadPositions, p => Assert.Same(crosshair.transform, p.target.parent));
+            Assert.Equal(new[] { "Left", "Right" }, crosshair.transform.Cast<Transform>().Select(t => t.name)); // no built-in spread, no top trimster
             Engine.Tick();
             Assert.Null(GameObject.Find("StandardCrosshair(Clone)")); // the working copy is gone once the frame ends
         }

@@ -37,12 +37,12 @@ namespace MELT.Tests
             Assert.Equal(PairedSkillDef.ControlLightColor.Blue, melt.lightColor);
             Assert.True(Trail(melt, "BlueTrail"));
             Assert.False(Trail(melt, "RedTrail"));
-            Assert.Equal(0, body.inventory.activeEquipmentSlot);
+            Assert.Equal(1, body.inventory.activeEquipmentSlot);
             Press(body, 4);
             Assert.Equal(new[] { P.skillWelder, P.skillBlast, P.skillOverdrive }, new[] { sl.primary.skillDef, sl.secondary.skillDef, sl.utility.skillDef });
             Assert.True(Trail(melt, "RedTrail"));
             Assert.False(Trail(melt, "BlueTrail"));
-            Assert.Equal(1, body.inventory.activeEquipmentSlot);
+            Assert.Equal(0, body.inventory.activeEquipmentSlot);
         }
 
         [Fact] // J11: a held key retools once; CAREEN (its own retool skill) stays and nothing throws
@@ -87,7 +87,7 @@ namespace MELT.Tests
             Assert.Equal(70, Game.Heat(body));
             body.inventory.RemoveItem(RoR2Content.Items.LunarPrimaryReplacement);
             body.inventory.RemoveItem(RoR2Content.Items.LunarSpecialReplacement);
-            Assert.IsType<PairedSkillDef>(sl.primary.skillDef);
+            Assert.Same(P.skillLaser, sl.primary.skillDef); // retooled under the needle, like CRUSH and VENT
             Assert.Same(P.skillRetool, sl.special.skillDef);
         }
 

@@ -460,7 +460,7 @@ namespace MELTPlugin
             try
             {
                 GameObject standardCrosshair = UnityEngine.Object.Instantiate<GameObject>(LegacyResourcesAPI.Load<GameObject>("prefabs/crosshair/StandardCrosshair"));
-                UnityEngine.Object.Destroy(standardCrosshair.transform.GetChild(3).gameObject); // kills the built in spread
+                UnityEngine.Object.DestroyImmediate(standardCrosshair.transform.GetChild(3).gameObject); // kills the built in spread
 
                 RectTransform topTransform = (standardCrosshair.transform as RectTransform);
 
@@ -516,7 +516,7 @@ namespace MELTPlugin
                 }; // left to right (up to down)
 
                 cc.spriteSpreadPositions = spritePosArray;
-                Object.Destroy(standardCrosshair.transform.GetChild(2).gameObject); // top right trimster is not necessary
+                Object.DestroyImmediate(standardCrosshair.transform.GetChild(2).gameObject); // top right trimster is not necessary
 
                 laserCrosshair = PrefabAPI.InstantiateClone(standardCrosshair, "MELTCrosshairDisplay", false);
                 Object.Destroy(standardCrosshair);

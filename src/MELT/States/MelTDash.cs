@@ -238,6 +238,7 @@ namespace MELTPlugin.States
                         }
                         this.attack.damage = this.damageStat * (4f * GetDamageBoostFromSpeed());
                         this.attack.forceVector = this.idealDirection;
+                        this.victimsStruck.Clear();
                         if (this.attack.Fire(this.victimsStruck))
                         {
                             Util.PlaySound(ToolbotDash.impactSoundString, base.gameObject);

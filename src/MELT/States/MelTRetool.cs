@@ -83,6 +83,10 @@ namespace MELTPlugin.States
                 {
                     colorSwitcher = target.lightColor;
                 }
+                if (skillLocator.primary.baseSkill is PairedSkillDef)
+                {
+                    skillLocator.primary.SetBaseSkill((skillLocator.primary.baseSkill as PairedSkillDef).retoolSkill);
+                }
                 if (target == MELTContentPackProvider.skillNeedleCold)
                 {
                     skillLocator.primary.UnsetSkillOverride(characterBody, MELTContentPackProvider.skillNeedleHot, SkillOverridePriority.Replacement);

@@ -52,7 +52,7 @@ namespace MELTPlugin.States
                     attacker = gameObject,
                     teamIndex = base.teamComponent.teamIndex,
                     attackerFiltering = AttackerFiltering.Default,
-                    baseDamage = base.characterBody.baseDamage * 2,
+                    baseDamage = base.damageStat * 2,
                     falloffModel = BlastAttack.FalloffModel.Linear,
                     damageType = DamageType.Generic,
                     procCoefficient = 1f

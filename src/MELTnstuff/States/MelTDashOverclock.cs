@@ -289,6 +289,7 @@ namespace MELTPlugin.States
                     }
                     attack.damage = damageStat * (4 * GetDamageBoostFromSpeed());
                     attack.forceVector = idealDirection;
+                    victimsStruck.Clear();
                     if (attack.Fire(victimsStruck))
                     {
                         Util.PlaySound(ToolbotDash.impactSoundString, base.gameObject);

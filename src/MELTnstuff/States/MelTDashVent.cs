@@ -318,7 +318,7 @@ namespace MELTPlugin.States
             
         }
 
-        public new InterruptPriority GetMinimumInterruptPriority()
+        public override InterruptPriority GetMinimumInterruptPriority()
         {
             return InterruptPriority.Stun;
         }

@@ -100,10 +100,10 @@ namespace MELTPlugin
             {
 				if (switchState)
 				{
-					characterBody.inventory.SetActiveEquipmentSlot((byte)0);
+					characterBody.inventory.SetActiveEquipmentSlot((byte)1);
 				} else
                 {
-					characterBody.inventory.SetActiveEquipmentSlot((byte)1);
+					characterBody.inventory.SetActiveEquipmentSlot((byte)0);
                 } 
 			}
 		}
