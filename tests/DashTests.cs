@@ -17,10 +17,12 @@ namespace MELT.Tests
         static EntityState State(CharacterBody b) => Game.Machine(b, "Body").state;
         static bool Trail(CharacterBody b, string name) => b.GetComponent<MELTComponent>().childLocator.FindChild(name).GetComponent<TrailRenderer>().emitting;
 
-        static void NextHit(CharacterBody victim)
+        // ticks until the victim is hit; returns the push along z that the hit gave it
+        static float NextHit(CharacterBody victim)
         {
-            float health = victim.healthComponent.health;
-            while (victim.healthComponent.health == health) Engine.Tick(1);
+            float health = victim.healthComponent.health, speed = 0f;
+            while (victim.healthComponent.health == health) { speed = victim.characterMotor.velocity.z; Engine.Tick(1); }
+            return victim.characterMotor.velocity.z - speed;
         }
 
         static CharacterBody Start(SkillDef skill, int heat)
@@ -102,13 +104,7 @@ namespace MELT.Tests
             body = Start(null, 70);
             var pushed = Host.SpawnMonster("GolemMaster", new Vector3(0f, 0f, 6f));
             Press(body);
-            var pushes = new float[3];
-            for (int i = 0; i < 3; i++)
-            {
-                float speed = 0f;
-                for (float health = pushed.healthComponent.health; pushed.healthComponent.health == health; Engine.Tick(1)) speed = pushed.characterMotor.velocity.z;
-                pushes[i] = pushed.characterMotor.velocity.z - speed;
-            }
+            var pushes = new[] { NextHit(pushed), NextHit(pushed), NextHit(pushed) };
             Assert.Equal(pushes[0], pushes[2], 1);
 
             // in the air it is no overdrive, even hot
@@ -183,7 +179,7 @@ namespace MELT.Tests
             Assert.IsType<MelTDashCareen>(State(body));
             AssertStep(body, 3f, Vector3.forward);
             float health = body.healthComponent.combinedHealth;
-            while (golem.healthComponent.health == golem.maxHealth) Engine.Tick(1);
+            NextHit(golem);
             Assert.Equal(health * 74f / 75f, body.healthComponent.combinedHealth, 2);
             Assert.True(golem.characterMotor.velocity.z > 0.5f); // pushed (mass x 2), beyond the hit's own push
             health = body.healthComponent.combinedHealth;
