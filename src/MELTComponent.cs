@@ -38,7 +38,7 @@ namespace MELTPlugin
         public void FixedUpdate()
         {
             int myHeat = characterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat);
-			characterBody.SetSpreadBloom((float)myHeat / 100f, false);
+			characterBody.SetSpreadBloom(myHeat / 100f, false);
 			if (myHeat >= 70)
 			{
 				if (childLocator.FindChild("HighHeatParticle"))
@@ -100,10 +100,10 @@ namespace MELTPlugin
             {
 				if (switchState)
 				{
-					characterBody.inventory.SetActiveEquipmentSlot((byte)1);
+					characterBody.inventory.SetActiveEquipmentSlot(1);
 				} else
                 {
-					characterBody.inventory.SetActiveEquipmentSlot((byte)0);
+					characterBody.inventory.SetActiveEquipmentSlot(0);
                 } 
 			}
 		}

@@ -44,7 +44,7 @@ namespace MELTPlugin
         {
             if (NetworkServer.active)
             {
-                Collider[] array = Physics.OverlapSphere(base.transform.position, 15, (int)LayerIndex.entityPrecise.mask);
+                Collider[] array = Physics.OverlapSphere(base.transform.position, 15, LayerIndex.entityPrecise.mask);
                 CharacterBody[] array2 = new CharacterBody[array.Length];
                 int num = 0;
                 for (int i = 0; i < array.Length; i++)

@@ -15,7 +15,6 @@ using HG;
 using MELTPlugin.SOExtensions;
 using static MELTPlugin.MELTContentPackProvider;
 using System.Linq;
-using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
@@ -248,7 +247,7 @@ namespace MELTPlugin {
 
         }
         
-        private void CharacterBody_ReplaceSkillIfItemPresent(On.RoR2.CharacterBody.orig_ReplaceSkillIfItemPresent orig, RoR2.CharacterBody self, global::RoR2.GenericSkill skill, RoR2.ItemIndex itemIndex, RoR2.Skills.SkillDef skillDef)
+        private void CharacterBody_ReplaceSkillIfItemPresent(On.RoR2.CharacterBody.orig_ReplaceSkillIfItemPresent orig, CharacterBody self, GenericSkill skill, ItemIndex itemIndex, SkillDef skillDef)
         {
 
             if (self.baseNameToken == "MELT_NAME" || self.baseNameToken == "MELT_INVASION_NAME") {
@@ -417,7 +416,7 @@ namespace MELTPlugin {
 
         private void CombatDirector_Awake(On.RoR2.CombatDirector.orig_Awake orig, CombatDirector self)
         {
-            (self.onSpawnedServer as UnityEvent<GameObject>).AddListener(delegate (GameObject targetGameObject)
+            self.onSpawnedServer.AddListener(delegate (GameObject targetGameObject)
             {
                 ModifySpawnedMasters(targetGameObject);
             });

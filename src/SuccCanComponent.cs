@@ -18,20 +18,20 @@ namespace MELTPlugin
             for (int i = 0; i < list.Count; i++)
             {
                 HurtBox val = list[i];
-                if ((Object)val == (Object)null)
+                if (val == null)
                 {
                     continue;
                 }
                 DamageInfo val2 = new DamageInfo();
                 val2.damage = 0f;
                 val2.inflictor = null;
-                val2.force = (((Component)list[i].healthComponent).gameObject.transform.position - base.gameObject.transform.position).normalized * force;
+                val2.force = (list[i].healthComponent.gameObject.transform.position - base.gameObject.transform.position).normalized * force;
                 val2.crit = false;
                 val2.procChainMask = default(ProcChainMask);
                 val2.procCoefficient = 0f;
-                val2.position = ((Component)list[i].healthComponent).gameObject.transform.position;
+                val2.position = list[i].healthComponent.gameObject.transform.position;
                 val2.damageColorIndex = DamageColorIndex.Item;
-                if ((Object)base.GetComponent<ProjectileController>() != (Object)null && (Object)base.GetComponent<ProjectileController>().owner != (Object)null)
+                if (base.GetComponent<ProjectileController>() != null && base.GetComponent<ProjectileController>().owner != null)
                 {
                     val2.attacker = base.GetComponent<ProjectileController>().owner;
                 }

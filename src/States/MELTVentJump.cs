@@ -24,7 +24,7 @@ namespace MELTPlugin.States
                 for (int i = 0, l = result.Count; i < l; i++)
                 {
                     HurtBox hurtBox = result[i];
-                    if ((bool)hurtBox)
+                    if (hurtBox)
                     {
                         DamageInfo damageInfo = new DamageInfo();
                         damageInfo.damage = 0;

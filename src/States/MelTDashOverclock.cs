@@ -70,7 +70,7 @@ namespace MELTPlugin.States
             heatTimeStamp = 0;
             duration = baseDuration;
 
-            if (isAuthority && (bool)inputBank)
+            if (isAuthority && inputBank)
             {
 
                 {
@@ -80,12 +80,12 @@ namespace MELTPlugin.States
                 UpdateDirection();
             }
 
-            if ((bool)base.modelLocator)
+            if (base.modelLocator)
             {
                 modelLocator.normalizeToFloor = true;
             }
 
-            if ((bool)startEffectPrefab && (bool)base.characterBody)
+            if (startEffectPrefab && base.characterBody)
             {
                 EffectManager.SpawnEffect(startEffectPrefab, new EffectData
                 {
@@ -93,7 +93,7 @@ namespace MELTPlugin.States
                 }, transmit: false);
             }
 
-            if ((bool)characterDirection)
+            if (characterDirection)
             {
                 characterDirection.forward = idealDirection;
             }
@@ -108,7 +108,7 @@ namespace MELTPlugin.States
             }
             HitBoxGroup hitBoxGroup = null;
             Transform modelTransform = GetModelTransform();
-            if ((bool)modelTransform)
+            if (modelTransform)
             {
                 hitBoxGroup = Array.Find(modelTransform.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "Dash");
             }
@@ -138,9 +138,9 @@ namespace MELTPlugin.States
 
             Transform wheelTrail2L = base.gameObject.GetComponent<MELTComponent>().childLocator.FindChild("WheelTrail2.L");
             wheelTrail2L.gameObject.GetComponent<TrailRenderer>().emitting = false;
-            if ((bool)characterBody)
+            if (characterBody)
             {
-                if (!base.outer.destroying && (bool)endEffectPrefab)
+                if (!base.outer.destroying && endEffectPrefab)
                 {
                     EffectManager.SpawnEffect(endEffectPrefab, new EffectData
                     {
@@ -154,19 +154,19 @@ namespace MELTPlugin.States
                     base.characterBody.RemoveBuff(BuffCatalog.FindBuffIndex("ArmorBoost"));
                 }
             }
-            if ((bool)characterMotor && !characterMotor.disableAirControlUntilCollision)
+            if (characterMotor && !characterMotor.disableAirControlUntilCollision)
             {
                 characterMotor.velocity += GetIdealVelocity();
             }
 
-            if ((bool)modelLocator)
+            if (modelLocator)
             {
                 modelLocator.normalizeToFloor = false;
             }
 
             Util.PlaySound(ToolbotDash.endSoundString, base.gameObject);
             base.modelAnimator.SetFloat("aimWeight", 1f);
-            if (heatToGain > heatGained && NetworkServer.active && heatToGain > heatGained && !interupted && !base.characterBody.HasBuff(MELTContentPackProvider.buffDefOverHeat))
+            if (heatToGain > heatGained && NetworkServer.active && !interupted && !base.characterBody.HasBuff(MELTContentPackProvider.buffDefOverHeat))
             {
                 for (int i = 0; i < heatToGain - heatGained; i++)
                 {
@@ -183,7 +183,7 @@ namespace MELTPlugin.States
 
         private void UpdateDirection()
         {
-            if ((bool)inputBank)
+            if (inputBank)
             {
                 Vector2 value = Util.Vector3XZToVector2XY(inputBank.moveVector);
                 if (value != Vector2.zero)
@@ -267,11 +267,11 @@ namespace MELTPlugin.States
 
             if (isAuthority)
             {
-                if ((bool)base.characterBody)
+                if (base.characterBody)
                 {
                     base.characterBody.isSprinting = true;
                 }
-                if ((bool)base.skillLocator.special && this.inputBank.skill4.down)
+                if (base.skillLocator.special && this.inputBank.skill4.down)
                 {
                     base.skillLocator.special.ExecuteIfReady();
                 }
@@ -279,10 +279,10 @@ namespace MELTPlugin.States
                 UpdateDirection();
                 if (!inHitPause)
                 {
-                    if ((bool)characterDirection)
+                    if (characterDirection)
                     {
                         characterDirection.moveVector = idealDirection;
-                        if ((bool)characterMotor && !characterMotor.disableAirControlUntilCollision)
+                        if (characterMotor && !characterMotor.disableAirControlUntilCollision)
                         {
                             characterMotor.rootMotion += GetIdealVelocity() * Time.fixedDeltaTime;
                         }
@@ -301,10 +301,10 @@ namespace MELTPlugin.States
                         {
                             float num = 0;
                             HurtBox hurtBox = victimsStruck[j];
-                            if ((bool)hurtBox.healthComponent)
+                            if (hurtBox.healthComponent)
                             {
                                 CharacterMotor characterMotor = hurtBox.healthComponent.GetComponent<CharacterMotor>();
-                                if ((bool)characterMotor)
+                                if (characterMotor)
                                 {
                                     num = characterMotor.mass;
 
@@ -312,7 +312,7 @@ namespace MELTPlugin.States
                                 else
                                 {
                                     Rigidbody component = hurtBox.healthComponent.GetComponent<Rigidbody>();
-                                    if ((bool)component)
+                                    if (component)
                                     {
                                         num = component.mass;
 

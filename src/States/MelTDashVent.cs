@@ -48,7 +48,7 @@ namespace MELTPlugin.States
             duration = baseDuration;
 
             Transform vacuumParticle = base.gameObject.GetComponent<MELTComponent>().childLocator.FindChild("VacuumParticle");
-            if ((bool)vacuumParticle)
+            if (vacuumParticle)
             {
                 if (!vacuumParticle.gameObject.activeSelf)
                 {
@@ -57,7 +57,7 @@ namespace MELTPlugin.States
                 vacuumParticle.gameObject.GetComponent<ParticleSystem>().Play();
             }
 
-            if (base.isAuthority && (bool)inputBank)
+            if (base.isAuthority && inputBank)
             {
 
                 {
@@ -67,12 +67,12 @@ namespace MELTPlugin.States
                 UpdateDirection();
             }
 
-            if ((bool)base.modelLocator)
+            if (base.modelLocator)
             {
                 modelLocator.normalizeToFloor = true;
             }
 
-            if ((bool)startEffectPrefab && (bool)base.characterBody)
+            if (startEffectPrefab && base.characterBody)
             {
                 EffectManager.SpawnEffect(startEffectPrefab, new EffectData
                 {
@@ -80,7 +80,7 @@ namespace MELTPlugin.States
                 }, transmit: false);
             }
 
-            if ((bool)characterDirection)
+            if (characterDirection)
             {
                 characterDirection.forward = idealDirection;
             }
@@ -95,7 +95,7 @@ namespace MELTPlugin.States
             }
             HitBoxGroup hitBoxGroup = null;
             Transform modelTransform = GetModelTransform();
-            if ((bool)modelTransform)
+            if (modelTransform)
             {
                 hitBoxGroup = Array.Find(modelTransform.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "Dash");
             }
@@ -116,14 +116,14 @@ namespace MELTPlugin.States
         {
 
             Transform vacuumParticle = base.gameObject.GetComponent<MELTComponent>().childLocator.FindChild("VacuumParticle");
-            if ((bool)vacuumParticle)
+            if (vacuumParticle)
             {
                 vacuumParticle.gameObject.GetComponent<ParticleSystem>().Stop(withChildren: true, ParticleSystemStopBehavior.StopEmitting);
 
             }
-            if ((bool)characterBody)
+            if (characterBody)
             {
-                if (!base.outer.destroying && (bool)endEffectPrefab)
+                if (!base.outer.destroying && endEffectPrefab)
                 {
                     EffectManager.SpawnEffect(endEffectPrefab, new EffectData
                     {
@@ -137,12 +137,12 @@ namespace MELTPlugin.States
                     base.characterBody.RemoveBuff(BuffCatalog.FindBuffIndex("ArmorBoost"));
                 }
             }
-            if ((bool)characterMotor && !characterMotor.disableAirControlUntilCollision)
+            if (characterMotor && !characterMotor.disableAirControlUntilCollision)
             {
                 characterMotor.velocity += GetIdealVelocity();
             }
 
-            if ((bool)modelLocator)
+            if (modelLocator)
             {
                 modelLocator.normalizeToFloor = false;
             }
@@ -170,7 +170,7 @@ namespace MELTPlugin.States
 
         private void UpdateDirection()
         {
-            if ((bool)inputBank)
+            if (inputBank)
             {
                 Vector2 value = Util.Vector3XZToVector2XY(inputBank.moveVector);
                 if (value != Vector2.zero)
@@ -203,7 +203,7 @@ namespace MELTPlugin.States
                 for (int i = 0, l = result.Count; i < l; i++)
                 {
                     HurtBox hurtBox = result[i];
-                    if ((bool)hurtBox)
+                    if (hurtBox)
                     {
                         DamageInfo damageInfo = new DamageInfo();
                         damageInfo.damage = 0;
@@ -233,11 +233,11 @@ namespace MELTPlugin.States
             if (base.isAuthority)
             {
 
-                if ((bool)base.characterBody)
+                if (base.characterBody)
                 {
                     base.characterBody.isSprinting = true;
                 }
-                if ((bool)base.skillLocator.special && this.inputBank.skill4.down)
+                if (base.skillLocator.special && this.inputBank.skill4.down)
                 {
                     base.skillLocator.special.ExecuteIfReady();
                 }
@@ -251,10 +251,10 @@ namespace MELTPlugin.States
                 UpdateDirection();
                 if (!inHitPause)
                 {
-                    if ((bool)characterDirection)
+                    if (characterDirection)
                     {
                         characterDirection.moveVector = idealDirection;
-                        if ((bool)characterMotor && !characterMotor.disableAirControlUntilCollision)
+                        if (characterMotor && !characterMotor.disableAirControlUntilCollision)
                         {
                             characterMotor.rootMotion += GetIdealVelocity() * Time.fixedDeltaTime;
                         }
@@ -271,11 +271,11 @@ namespace MELTPlugin.States
                         {
                             float num = 0;
                             HurtBox hurtBox = victimsStruck[j];
-                            if ((bool)hurtBox.healthComponent)
+                            if (hurtBox.healthComponent)
                             {
                                 HealthComponent healthComponent = hurtBox.healthComponent;
                                 CharacterMotor characterMotor = healthComponent.GetComponent<CharacterMotor>();
-                                if ((bool)characterMotor)
+                                if (characterMotor)
                                 {
                                     num = characterMotor.mass;
 
@@ -283,7 +283,7 @@ namespace MELTPlugin.States
                                 else
                                 {
                                     Rigidbody component = healthComponent.GetComponent<Rigidbody>();
-                                    if ((bool)component)
+                                    if (component)
                                     {
                                         num = component.mass;
 

@@ -88,7 +88,7 @@ namespace MELTPlugin.States
 
         public bool LaserHitDeligate(ref BulletAttack.BulletHit hit)
         {
-            if ((Object)hit.entityObject.GetComponent<HealthComponent>() != (Object)null && (Object)hit.entityObject.GetComponent<HealthComponent>().body != (Object)null && NetworkServer.active)
+            if (hit.entityObject.GetComponent<HealthComponent>() != null && hit.entityObject.GetComponent<HealthComponent>().body != null && NetworkServer.active)
             {
                 hit.entityObject.GetComponent<HealthComponent>().body.AddTimedBuff(MELTContentPackProvider.buffDefFrost, 10f);
             }
@@ -98,13 +98,13 @@ namespace MELTPlugin.States
         public void FireLaser(Transform modelTransform)
         {
             base.PlayAnimation("Gesture, Additive", "FireWelderLoop");
-            if ((Object)MELTContentPackProvider.laserTracerMain != (Object)null)
+            if (MELTContentPackProvider.laserTracerMain != null)
             {
                 modifiedAimRay = GetAimRay();
                 float num = 1000f;
                 _ = modifiedAimRay.origin + modifiedAimRay.direction * num;
                 modifiedAimRay = GetAimRay();
-                modifiedAimRay.direction = Util.ApplySpread(modifiedAimRay.direction, 0f, 0f, 1f, 1f, (0f - laserAngle) * Mathf.Sin(Time.time * Mathf.PI * 0.5f), (0f - laserAngle) * Mathf.Cos(Time.time * Mathf.PI * 0.5f));
+                modifiedAimRay.direction = Util.ApplySpread(modifiedAimRay.direction, 0f, 0f, 1f, 1f, -laserAngle * Mathf.Sin(Time.time * Mathf.PI * 0.5f), -laserAngle * Mathf.Cos(Time.time * Mathf.PI * 0.5f));
                 _ = modifiedAimRay.origin + modifiedAimRay.direction * num;
                 if (Physics.Raycast(modifiedAimRay, out var hitInfo, num, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
                 {

@@ -2,6 +2,7 @@ using EntityStates;
 using RoR2;
 using RoR2.Skills;
 using UnityEngine;
+using MELTPlugin.SOExtensions;
 using static RoR2.GenericSkill;
 
 namespace MELTPlugin.States
@@ -76,9 +77,9 @@ namespace MELTPlugin.States
                 skillLocator.special.SetBaseSkill(target);
                 skillLocator.special.SetSkillInternal(target);
             }
-            if (skillLocator.primary && skillLocator.primary.skillDef && skillLocator.primary.skillDef is global::MELTPlugin.SOExtensions.LunarPrimaryReplacementSkill2)
+            if (skillLocator.primary && skillLocator.primary.skillDef && skillLocator.primary.skillDef is LunarPrimaryReplacementSkill2)
             {
-                var target = (skillLocator.primary.skillDef as global::MELTPlugin.SOExtensions.LunarPrimaryReplacementSkill2).retoolSkill as global::MELTPlugin.SOExtensions.LunarPrimaryReplacementSkill2;
+                var target = (skillLocator.primary.skillDef as LunarPrimaryReplacementSkill2).retoolSkill as LunarPrimaryReplacementSkill2;
                 if (target.lightColor != PairedSkillDef.ControlLightColor.None)
                 {
                     colorSwitcher = target.lightColor;

@@ -47,29 +47,29 @@ namespace MELTPlugin.States
             startedOverheat = base.characterBody.HasBuff(MELTContentPackProvider.buffDefOverHeat);
             base.OnEnter();
             base.characterBody.SetAimTimer(2f);
-            if ((Object)base.gameObject.GetComponent<MELTComponent>())
+            if (base.gameObject.GetComponent<MELTComponent>())
             {
                 particleTransform = base.gameObject.GetComponent<MELTComponent>().childLocator.FindChild("WelderParticles");
                 particleTransformLarge = base.gameObject.GetComponent<MELTComponent>().childLocator.FindChild("BigWelderParticles");
-                if ((Object)particleTransform != (Object)null)
+                if (particleTransform != null)
                 {
-                    if (!((Component)particleTransform).gameObject.activeSelf)
+                    if (!particleTransform.gameObject.activeSelf)
                     {
-                        ((Component)particleTransform).gameObject.SetActive(true);
+                        particleTransform.gameObject.SetActive(true);
                     }
-                    particleSystem = ((Component)particleTransform).gameObject.GetComponent<ParticleSystem>();
+                    particleSystem = particleTransform.gameObject.GetComponent<ParticleSystem>();
                     particleSystem.Play(true);
-                    particleLight = ((Component)particleTransform.GetChild(1)).gameObject;
+                    particleLight = particleTransform.GetChild(1).gameObject;
                     particleLight.SetActive(true);
                 }
-                if ((Object)particleTransformLarge != (Object)null)
+                if (particleTransformLarge != null)
                 {
-                    if (!((Component)particleTransformLarge).gameObject.activeSelf)
+                    if (!particleTransformLarge.gameObject.activeSelf)
                     {
-                        ((Component)particleTransformLarge).gameObject.SetActive(true);
+                        particleTransformLarge.gameObject.SetActive(true);
                     }
-                    particleSystemLarge = ((Component)particleTransformLarge).gameObject.GetComponent<ParticleSystem>();
-                    particleLightLarge = ((Component)particleTransformLarge.GetChild(1)).gameObject;
+                    particleSystemLarge = particleTransformLarge.gameObject.GetComponent<ParticleSystem>();
+                    particleLightLarge = particleTransformLarge.GetChild(1).gameObject;
                     particleLightLarge.gameObject.SetActive(false);
                 }
                 else
@@ -91,13 +91,13 @@ namespace MELTPlugin.States
             attack.damage = damageCoefficient * damageStat / baseFireFrequency;
             attack.damageType = DamageType.Freeze2s;
             attack.procCoefficient = 1f;
-            if ((Object)FireBuzzsaw.impactEffectPrefab != (Object)null)
+            if (FireBuzzsaw.impactEffectPrefab != null)
             {
                 attack.hitEffectPrefab = FireBuzzsaw.impactEffectPrefab;
             }
-            if ((Object)modelTransform != (Object)null)
+            if (modelTransform != null)
             {
-                attack.hitBoxGroup = System.Array.Find(((Component)modelTransform).GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "Buzzsaw");
+                attack.hitBoxGroup = System.Array.Find(modelTransform.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "Buzzsaw");
             }
             attack.isCrit = Util.CheckRoll(critStat, base.characterBody.master);
             Util.PlaySound(Flamethrower.startAttackSoundString, base.gameObject);
@@ -107,7 +107,7 @@ namespace MELTPlugin.States
         {
             Util.PlaySound(Flamethrower.endAttackSoundString, base.gameObject);
             base.PlayAnimation("Gesture, Additive", "FireWelderExit");
-            if ((Object)particleTransform != (Object)null)
+            if (particleTransform != null)
             {
                 particleSystem.Stop(true, ParticleSystemStopBehavior.StopEmitting);
                 particleLight.SetActive(false);
@@ -116,7 +116,7 @@ namespace MELTPlugin.States
             {
                 PlasmaLog.LogWarn("Failed to locate welder particle transform!", false);
             }
-            if ((Object)particleTransformLarge != (Object)null)
+            if (particleTransformLarge != null)
             {
                 particleSystemLarge.Stop(true, ParticleSystemStopBehavior.StopEmitting);
                 particleLightLarge.SetActive(false);
@@ -145,43 +145,43 @@ namespace MELTPlugin.States
             if (isHighHeat && base.characterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) < 70)
             {
                 isHighHeat = false;
-                if ((Object)particleTransform != (Object)null)
+                if (particleTransform != null)
                 {
-                    if (!((Component)particleTransform).gameObject.activeSelf)
+                    if (!particleTransform.gameObject.activeSelf)
                     {
-                        ((Component)particleTransform).gameObject.SetActive(true);
+                        particleTransform.gameObject.SetActive(true);
                     }
                     particleSystem.Play(true);
                     particleLight.SetActive(true);
                 }
-                if ((Object)particleTransformLarge != (Object)null)
+                if (particleTransformLarge != null)
                 {
                     particleSystemLarge.Stop(true, ParticleSystemStopBehavior.StopEmitting);
                     particleLightLarge.SetActive(false);
                 }
                 Transform modelTransform = GetModelTransform();
-                if ((Object)modelTransform != (Object)null)
+                if (modelTransform != null)
                 {
-                    attack.hitBoxGroup = System.Array.Find(((Component)modelTransform).GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "Buzzsaw");
+                    attack.hitBoxGroup = System.Array.Find(modelTransform.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "Buzzsaw");
                 }
             }
             else if (!isHighHeat && base.characterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) >= 70)
             {
                 isHighHeat = true;
-                if ((Object)particleTransform != (Object)null)
+                if (particleTransform != null)
                 {
                     particleSystem.Stop(true, ParticleSystemStopBehavior.StopEmitting);
                     particleLight.SetActive(false);
                 }
-                if ((Object)particleTransformLarge != (Object)null)
+                if (particleTransformLarge != null)
                 {
                     particleSystemLarge.Play(true);
                     particleLightLarge.SetActive(true);
                 }
                 Transform modelTransform2 = GetModelTransform();
-                if ((Object)modelTransform2 != (Object)null)
+                if (modelTransform2 != null)
                 {
-                    attack.hitBoxGroup = System.Array.Find(((Component)modelTransform2).GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "BuzzsawBig");
+                    attack.hitBoxGroup = System.Array.Find(modelTransform2.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "BuzzsawBig");
                 }
             }
             base.characterBody.SetAimTimer(2f);

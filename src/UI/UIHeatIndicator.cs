@@ -27,12 +27,12 @@ namespace MELTPlugin.UI
 
         private void Awake()
         {
-            if ((Object)instance != (Object)null)
+            if (instance != null)
             {
                 Object.Destroy(instance.gameObject);
             }
             hudElement = base.transform.parent.GetComponentInChildren<HudElement>();
-            if ((Object)hudElement == (Object)null || ((Object)hudElement.targetCharacterBody != (Object)null && hudElement.targetCharacterBody.baseNameToken != "MELT_NAME"))
+            if (hudElement == null || (hudElement.targetCharacterBody != null && hudElement.targetCharacterBody.baseNameToken != "MELT_NAME"))
             {
                 Object.Destroy(base.gameObject);
             }
@@ -44,24 +44,24 @@ namespace MELTPlugin.UI
 
         private void Update()
         {
-            if ((Object)hudElement == (Object)null)
+            if (hudElement == null)
             {
                 hudElement = base.transform.parent.GetComponentInChildren<HudElement>();
             }
-            if ((Object)hudElement == (Object)null || ((Object)hudElement.targetCharacterBody != (Object)null && hudElement.targetCharacterBody.baseNameToken != "MELT_NAME"))
+            if (hudElement == null || (hudElement.targetCharacterBody != null && hudElement.targetCharacterBody.baseNameToken != "MELT_NAME"))
             {
                 Object.Destroy(base.gameObject);
                 instance = null;
                 return;
             }
-            if ((Object)hudElement != (Object)null && (Object)hudElement.targetCharacterBody != (Object)null)
+            if (hudElement != null && hudElement.targetCharacterBody != null)
             {
-                float num = (float)hudElement.targetCharacterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) * 0.01f;
-                if ((Object)trackerLeft != (Object)null)
+                float num = hudElement.targetCharacterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) * 0.01f;
+                if (trackerLeft != null)
                 {
                     trackerLeft.GetComponent<RectTransform>().localPosition = new Vector3(Mathf.Lerp(maxXPos, minXPos, num), 0f, 0f);
                 }
-                if (hudElement.targetCharacterBody.HasBuff(MELTContentPackProvider.buffDefOverHeat) && (Object)barImage != (Object)null)
+                if (hudElement.targetCharacterBody.HasBuff(MELTContentPackProvider.buffDefOverHeat) && barImage != null)
                 {
                     barImage.sprite = blackBar;
                 }

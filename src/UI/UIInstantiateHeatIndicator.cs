@@ -6,7 +6,7 @@ namespace MELTPlugin.UI
     {
         private void Start()
         {
-            if ((Object)MELTContentPackProvider.uiHeatBar != (Object)null && UIHeatIndicator.instance == null)
+            if (MELTContentPackProvider.uiHeatBar != null && UIHeatIndicator.instance == null)
             {
                 Object.Instantiate(MELTContentPackProvider.uiHeatBar, base.GetComponent<RectTransform>().parent);
             }
