@@ -6,24 +6,24 @@ namespace MELTPlugin
 {
 	public class HGStandardCharacterModel : CharacterModel
 	{
-		public static Shader hGStandard;
+		public static Shader hgStandard;
 
 		public void OnEnable()
 		{
-			if (!hGStandard)
+			if (!hgStandard)
             {
-				var handler = Addressables.LoadAssetAsync<Shader>(key: "48dca5b99d113b8d11006bab44295342");
-				hGStandard = handler.WaitForCompletion();
+				var handle = Addressables.LoadAssetAsync<Shader>(key: "48dca5b99d113b8d11006bab44295342");
+				hgStandard = handle.WaitForCompletion();
 			}
 			//HG Standard Shader Replacer
-			foreach (CharacterModel.RendererInfo mat in this.baseRendererInfos)
+			foreach (CharacterModel.RendererInfo rendererInfo in this.baseRendererInfos)
 			{
-				if (!mat.defaultMaterial)
+				if (!rendererInfo.defaultMaterial)
 				{
 					PlasmaLog.LogWarn("HGStandardCharacterModel.OnEnable(): defaultMaterial does not exist!", false);
 					continue;
 				}
-				mat.defaultMaterial.shader = hGStandard;
+				rendererInfo.defaultMaterial.shader = hgStandard;
 			}
 			base.OnEnable();
 		}

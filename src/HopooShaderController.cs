@@ -12,10 +12,10 @@ namespace MELTPlugin
 			PlasmaLog.LogWarn("HopooShaderController is not currently updated for adressables. Please do not use. " + base.gameObject.name, false);
 			foreach (Material material in this.renderer.sharedMaterials)
 			{
-				string shadernam = material.shader.name;
-				if (shadernam != null)
+				string shaderName = material.shader.name;
+				if (shaderName != null)
 				{
-					switch (shadernam)
+					switch (shaderName)
 					{
 						case "Hopoo Games/Deferred/Standard":
 							material.shader = Resources.Load<Shader>("shaders/deferred/hgstandard");

@@ -33,8 +33,7 @@ namespace MELTPlugin
 					return candidate;
 				}
 			}
-			HurtBox hurtBox = results.FirstOrDefault();
-			return hurtBox;
+			return results.FirstOrDefault();
 		}
 
 		public void FixedUpdate()

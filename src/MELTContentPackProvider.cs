@@ -188,7 +188,7 @@ namespace MELTPlugin
 
             meltInvaderBodyPrefab = meltAssetBundle.LoadAsset<GameObject>("MELTInvaderBody");
 
-            CharacterBody meltLunarBodyComponent = meltInvaderBodyPrefab.GetComponent<CharacterBody>();
+            CharacterBody meltInvaderBodyComponent = meltInvaderBodyPrefab.GetComponent<CharacterBody>();
 
             if (!meltInvaderBodyPrefab.GetComponent<NetworkIdentity>())
             {
@@ -211,7 +211,7 @@ namespace MELTPlugin
 
             PlasmaLog.Log($"Found and registered MELTBody");
 
-            ModelLocator meltInvaderLocator = meltLunarBodyComponent.GetComponent<ModelLocator>();
+            ModelLocator meltInvaderLocator = meltInvaderBodyComponent.GetComponent<ModelLocator>();
             ModelLocator meltBodyLocator = meltBodyComponent.GetComponent<ModelLocator>();
 
             if(meltBodyLocator && meltBodyLocator.modelTransform && meltBodyLocator.modelTransform.GetComponent<CharacterModel>())

@@ -14,8 +14,8 @@ namespace MELTPlugin
 
 		private void FixedUpdate()
 		{
-			RectTransform that = base.gameObject.transform as RectTransform;
-			that.Rotate(0f, 0f, 180f * this.speed * Time.deltaTime);
+			RectTransform rectTransform = base.gameObject.transform as RectTransform;
+			rectTransform.Rotate(0f, 0f, 180f * this.speed * Time.deltaTime);
 		}
 
 		public float speed = .5f;

@@ -44,20 +44,20 @@ namespace MELTPlugin
         {
             if (NetworkServer.active)
             {
-                Collider[] array = Physics.OverlapSphere(base.transform.position, 15, LayerIndex.entityPrecise.mask);
-                CharacterBody[] array2 = new CharacterBody[array.Length];
-                int num = 0;
-                for (int i = 0; i < array.Length; i++)
+                Collider[] colliders = Physics.OverlapSphere(base.transform.position, 15, LayerIndex.entityPrecise.mask);
+                CharacterBody[] bodies = new CharacterBody[colliders.Length];
+                int bodyCount = 0;
+                for (int i = 0; i < colliders.Length; i++)
                 {
-                    CharacterBody characterBody = Util.HurtBoxColliderToBody(array[i]);
-                    if (characterBody && Array.IndexOf<CharacterBody>(array2, characterBody, 0, num) == -1)
+                    CharacterBody characterBody = Util.HurtBoxColliderToBody(colliders[i]);
+                    if (characterBody && Array.IndexOf<CharacterBody>(bodies, characterBody, 0, bodyCount) == -1)
                     {
-                        array2[num++] = characterBody;
+                        bodies[bodyCount++] = characterBody;
                     }
                 }
 
                 bool destroyedPlayer = false;
-                foreach (CharacterBody characterBody in array2)
+                foreach (CharacterBody characterBody in bodies)
                 {
                     if (characterBody)
                     {
@@ -92,15 +92,15 @@ namespace MELTPlugin
                 }
 
             }
-            GameObject gameObject = GameObject.Find("HOLDER: Artifact Formula");
-            if(gameObject)
+            GameObject formulaHolder = GameObject.Find("HOLDER: Artifact Formula");
+            if(formulaHolder)
             {
                 EffectManager.SpawnEffect(EntityStates.GenericCharacterDeath.voidDeathEffect, new EffectData
                 {
-                    origin = gameObject.transform.position,
+                    origin = formulaHolder.transform.position,
                     scale = 4.5f
                 }, true);
-                Destroy(gameObject);
+                Destroy(formulaHolder);
             }
             EffectManager.SpawnEffect(EntityStates.GenericCharacterDeath.voidDeathEffect, new EffectData
             {

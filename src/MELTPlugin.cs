@@ -366,10 +366,10 @@ namespace MELTPlugin {
                 if (SceneManager.GetActiveScene().name == "shipgraveyard")
                 {
                     
-                    var topology = GameObject.Find("ArtifactFormulaDisplayCarvedLeft");
-                    topology.transform.GetChild(10).gameObject.GetComponent<MeshFilter>().mesh = tabletWhole;
-                    topology.transform.GetChild(10).gameObject.GetComponent<MeshFilter>().sharedMesh = tabletWhole;
-                    topology.transform.GetChild(10).gameObject.GetComponent<MeshCollider>().sharedMesh = tabletWhole;
+                    var carvedDisplay = GameObject.Find("ArtifactFormulaDisplayCarvedLeft");
+                    carvedDisplay.transform.GetChild(10).gameObject.GetComponent<MeshFilter>().mesh = tabletWhole;
+                    carvedDisplay.transform.GetChild(10).gameObject.GetComponent<MeshFilter>().sharedMesh = tabletWhole;
+                    carvedDisplay.transform.GetChild(10).gameObject.GetComponent<MeshCollider>().sharedMesh = tabletWhole;
 
                     if (NetworkServer.active == true)
                     {
@@ -377,12 +377,12 @@ namespace MELTPlugin {
                         {
                             Run.instance.ResetEventFlag("MELTInvasion");
                             Run.instance.SetEventFlag("MELTInvasionActivated"); //Activate flag to save that melt is here.
-                            var body = UnityEngine.Object.Instantiate<GameObject>(meltMonsterInvaderMasterPrefab, new Vector3(61.93f, 18.65f, -156.33f), Quaternion.identity);
-                            var inventory = body.GetComponent<Inventory>();
+                            var master = UnityEngine.Object.Instantiate<GameObject>(meltMonsterInvaderMasterPrefab, new Vector3(61.93f, 18.65f, -156.33f), Quaternion.identity);
+                            var inventory = master.GetComponent<Inventory>();
                             inventory.GiveRandomItems((6 * (Run.instance.stageClearCount + 1)) * Run.instance.participatingPlayerCount,  false,  false);
                             inventory.GiveItem(RoR2Content.Items.UseAmbientLevel,1);
-                            NetworkServer.Spawn(body);
-                            body.GetComponent<CharacterMaster>().SpawnBody(new Vector3(61.93f, 18.65f, -156.33f), Quaternion.identity);
+                            NetworkServer.Spawn(master);
+                            master.GetComponent<CharacterMaster>().SpawnBody(new Vector3(61.93f, 18.65f, -156.33f), Quaternion.identity);
                             Chat.SendBroadcastChat(new Chat.SimpleChatMessage
                             {
                                 baseToken = "EVENT_MELT_INVADE"

@@ -9,21 +9,21 @@ namespace MELTPlugin
     {
         public void Awake()
         {
-            CharacterModel.RendererInfo[] rendererInfos1 = rootObject.GetComponent<CharacterModel>().baseRendererInfos;
+            CharacterModel.RendererInfo[] modelRendererInfos = rootObject.GetComponent<CharacterModel>().baseRendererInfos;
             
-            for (int i = 0; i < rendererInfos1.Length; i++)
+            for (int i = 0; i < modelRendererInfos.Length; i++)
             {
                 if (i >= rendererInfos.Length)
                 {
                     break;
                 }
                 Material mat = rendererInfos[i].defaultMaterial;
-                rendererInfos[i] = rendererInfos1[i];
+                rendererInfos[i] = modelRendererInfos[i];
                 rendererInfos[i].defaultMaterial = mat;
 
                 if(i < meshReplacements.Length)
                 {
-                    meshReplacements[i].renderer = rendererInfos1[i].renderer;
+                    meshReplacements[i].renderer = modelRendererInfos[i].renderer;
                 }
             }
         }

@@ -13,29 +13,29 @@ namespace MELTPlugin
         public int frost;
         public void Start()
         {
-            List<HurtBox> list = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
-            BounceOrb.SearchForTargets(new BullseyeSearch(), teamFilter.teamIndex, base.gameObject.transform.position, 25, 40, list, new List<HealthComponent>());
-            for (int i = 0; i < list.Count; i++)
+            List<HurtBox> targets = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
+            BounceOrb.SearchForTargets(new BullseyeSearch(), teamFilter.teamIndex, base.gameObject.transform.position, 25, 40, targets, new List<HealthComponent>());
+            for (int i = 0; i < targets.Count; i++)
             {
-                HurtBox val = list[i];
-                if (val == null)
+                HurtBox hurtBox = targets[i];
+                if (hurtBox == null)
                 {
                     continue;
                 }
-                DamageInfo val2 = new DamageInfo();
-                val2.damage = 0f;
-                val2.inflictor = null;
-                val2.force = (list[i].healthComponent.gameObject.transform.position - base.gameObject.transform.position).normalized * force;
-                val2.crit = false;
-                val2.procChainMask = default(ProcChainMask);
-                val2.procCoefficient = 0f;
-                val2.position = list[i].healthComponent.gameObject.transform.position;
-                val2.damageColorIndex = DamageColorIndex.Item;
+                DamageInfo damageInfo = new DamageInfo();
+                damageInfo.damage = 0f;
+                damageInfo.inflictor = null;
+                damageInfo.force = (targets[i].healthComponent.gameObject.transform.position - base.gameObject.transform.position).normalized * force;
+                damageInfo.crit = false;
+                damageInfo.procChainMask = default(ProcChainMask);
+                damageInfo.procCoefficient = 0f;
+                damageInfo.position = targets[i].healthComponent.gameObject.transform.position;
+                damageInfo.damageColorIndex = DamageColorIndex.Item;
                 if (base.GetComponent<ProjectileController>() != null && base.GetComponent<ProjectileController>().owner != null)
                 {
-                    val2.attacker = base.GetComponent<ProjectileController>().owner;
+                    damageInfo.attacker = base.GetComponent<ProjectileController>().owner;
                 }
-                val.healthComponent.TakeDamage(val2);
+                hurtBox.healthComponent.TakeDamage(damageInfo);
             }
         }
     }

@@ -19,21 +19,21 @@ namespace MELTPlugin.States
             }, transmit: false);
             if (NetworkServer.active)
             {
-                var result = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
-                BounceOrb.SearchForTargets(new BullseyeSearch(), base.characterBody.teamComponent.teamIndex, gameObject.transform.position, 20, 40, result, new List<HealthComponent>());
-                for (int i = 0, l = result.Count; i < l; i++)
+                var targets = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
+                BounceOrb.SearchForTargets(new BullseyeSearch(), base.characterBody.teamComponent.teamIndex, gameObject.transform.position, 20, 40, targets, new List<HealthComponent>());
+                for (int i = 0, l = targets.Count; i < l; i++)
                 {
-                    HurtBox hurtBox = result[i];
+                    HurtBox hurtBox = targets[i];
                     if (hurtBox)
                     {
                         DamageInfo damageInfo = new DamageInfo();
                         damageInfo.damage = 0;
                         damageInfo.inflictor = null;
-                        damageInfo.force = (result[i].healthComponent.gameObject.transform.position - gameObject.transform.position).normalized * -1000 * attackSpeedStat;
+                        damageInfo.force = (targets[i].healthComponent.gameObject.transform.position - gameObject.transform.position).normalized * -1000 * attackSpeedStat;
                         damageInfo.crit = false;
                         damageInfo.procChainMask = new ProcChainMask();
                         damageInfo.procCoefficient = 0;
-                        damageInfo.position = result[i].healthComponent.gameObject.transform.position;
+                        damageInfo.position = targets[i].healthComponent.gameObject.transform.position;
                         damageInfo.damageColorIndex = DamageColorIndex.Bleed;
                         damageInfo.attacker = this.gameObject;
                         hurtBox.healthComponent.TakeDamage(damageInfo);

@@ -154,11 +154,11 @@ namespace MELTPlugin.States
         {
             if (base.inputBank)
             {
-                Vector2 vector = Util.Vector3XZToVector2XY(base.inputBank.moveVector);
-                if (vector != Vector2.zero)
+                Vector2 direction = Util.Vector3XZToVector2XY(base.inputBank.moveVector);
+                if (direction != Vector2.zero)
                 {
-                    vector.Normalize();
-                    this.idealDirection = new Vector3(vector.x, 0f, vector.y).normalized;
+                    direction.Normalize();
+                    this.idealDirection = new Vector3(direction.x, 0f, direction.y).normalized;
                 }
             }
         }
@@ -248,28 +248,28 @@ namespace MELTPlugin.States
                             base.PlayAnimation("Impact", "LightImpact");
                             for (int i = 0; i < this.victimsStruck.Count; i++)
                             {
-                                float num = 0f;
+                                float mass = 0f;
                                 HurtBox hurtBox = this.victimsStruck[i];
                                 if (hurtBox.healthComponent)
                                 {
-                                    CharacterMotor component = hurtBox.healthComponent.GetComponent<CharacterMotor>();
-                                    if (component)
+                                    CharacterMotor victimMotor = hurtBox.healthComponent.GetComponent<CharacterMotor>();
+                                    if (victimMotor)
                                     {
-                                        num = component.mass;
+                                        mass = victimMotor.mass;
                                     }
                                     else
                                     {
-                                        Rigidbody component2 = hurtBox.healthComponent.GetComponent<Rigidbody>();
-                                        if (component2)
+                                        Rigidbody victimRigidbody = hurtBox.healthComponent.GetComponent<Rigidbody>();
+                                        if (victimRigidbody)
                                         {
-                                            num = component2.mass;
+                                            mass = victimRigidbody.mass;
                                         }
                                     }
                                     hurtBox.healthComponent.TakeDamageForce(new DamageInfo
                                     {
                                         damage = 0f,
                                         procCoefficient = 0f,
-                                        force = this.attack.forceVector * num * 2f,
+                                        force = this.attack.forceVector * mass * 2f,
                                         inflictor = base.gameObject,
                                         attacker = base.gameObject
                                     }, false, false);

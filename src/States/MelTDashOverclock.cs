@@ -185,11 +185,11 @@ namespace MELTPlugin.States
         {
             if (inputBank)
             {
-                Vector2 value = Util.Vector3XZToVector2XY(inputBank.moveVector);
-                if (value != Vector2.zero)
+                Vector2 direction = Util.Vector3XZToVector2XY(inputBank.moveVector);
+                if (direction != Vector2.zero)
                 {
-                    value.Normalize();
-                    idealDirection = new Vector3(value.x, 0f, value.y).normalized;
+                    direction.Normalize();
+                    idealDirection = new Vector3(direction.x, 0f, direction.y).normalized;
                 }
             }
         }
@@ -299,30 +299,30 @@ namespace MELTPlugin.States
                         PlayAnimation("Impact", "LightImpact");
                         for (int j = 0; j < victimsStruck.Count; j++)
                         {
-                            float num = 0;
+                            float mass = 0;
                             HurtBox hurtBox = victimsStruck[j];
                             if (hurtBox.healthComponent)
                             {
-                                CharacterMotor characterMotor = hurtBox.healthComponent.GetComponent<CharacterMotor>();
-                                if (characterMotor)
+                                CharacterMotor victimMotor = hurtBox.healthComponent.GetComponent<CharacterMotor>();
+                                if (victimMotor)
                                 {
-                                    num = characterMotor.mass;
+                                    mass = victimMotor.mass;
 
                                 }
                                 else
                                 {
-                                    Rigidbody component = hurtBox.healthComponent.GetComponent<Rigidbody>();
-                                    if (component)
+                                    Rigidbody victimRigidbody = hurtBox.healthComponent.GetComponent<Rigidbody>();
+                                    if (victimRigidbody)
                                     {
-                                        num = component.mass;
+                                        mass = victimRigidbody.mass;
 
                                     }
                                 }
-                                if (num >= ToolbotDash.massThresholdForKnockback)
+                                if (mass >= ToolbotDash.massThresholdForKnockback)
                                 {
                                     if (overdrive)
                                     {
-                                        hurtBox.healthComponent.TakeDamageForce(new DamageInfo() { damage = 0f, procCoefficient = 0f, force = attack.forceVector * num * 4, inflictor = gameObject, attacker = gameObject }, false, false);
+                                        hurtBox.healthComponent.TakeDamageForce(new DamageInfo() { damage = 0f, procCoefficient = 0f, force = attack.forceVector * mass * 4, inflictor = gameObject, attacker = gameObject }, false, false);
                                     }
                                     else
                                     {

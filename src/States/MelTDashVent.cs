@@ -172,11 +172,11 @@ namespace MELTPlugin.States
         {
             if (inputBank)
             {
-                Vector2 value = Util.Vector3XZToVector2XY(inputBank.moveVector);
-                if (value != Vector2.zero)
+                Vector2 direction = Util.Vector3XZToVector2XY(inputBank.moveVector);
+                if (direction != Vector2.zero)
                 {
-                    value.Normalize();
-                    idealDirection = new Vector3(value.x, 0f, value.y).normalized;
+                    direction.Normalize();
+                    idealDirection = new Vector3(direction.x, 0f, direction.y).normalized;
                 }
             }
         }
@@ -198,21 +198,21 @@ namespace MELTPlugin.States
 
             if (NetworkServer.active)
             {
-                var result = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
-                BounceOrb.SearchForTargets(new BullseyeSearch(), base.characterBody.teamComponent.teamIndex, gameObject.transform.position, 10, 40, result, new List<HealthComponent>());
-                for (int i = 0, l = result.Count; i < l; i++)
+                var targets = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
+                BounceOrb.SearchForTargets(new BullseyeSearch(), base.characterBody.teamComponent.teamIndex, gameObject.transform.position, 10, 40, targets, new List<HealthComponent>());
+                for (int i = 0, l = targets.Count; i < l; i++)
                 {
-                    HurtBox hurtBox = result[i];
+                    HurtBox hurtBox = targets[i];
                     if (hurtBox)
                     {
                         DamageInfo damageInfo = new DamageInfo();
                         damageInfo.damage = 0;
                         damageInfo.inflictor = null;
-                        damageInfo.force = (result[i].healthComponent.gameObject.transform.position - gameObject.transform.position).normalized * -120 * attackSpeedStat;
+                        damageInfo.force = (targets[i].healthComponent.gameObject.transform.position - gameObject.transform.position).normalized * -120 * attackSpeedStat;
                         damageInfo.crit = false;
                         damageInfo.procChainMask = new ProcChainMask();
                         damageInfo.procCoefficient = 0;
-                        damageInfo.position = result[i].healthComponent.gameObject.transform.position;
+                        damageInfo.position = targets[i].healthComponent.gameObject.transform.position;
                         damageInfo.damageColorIndex = DamageColorIndex.Bleed;
                         damageInfo.attacker = this.gameObject;
                         hurtBox.healthComponent.TakeDamage(damageInfo);
@@ -269,32 +269,32 @@ namespace MELTPlugin.States
                         AddRecoil(-0.5f * ToolbotDash.recoilAmplitude, -0.5f * ToolbotDash.recoilAmplitude, -0.5f * ToolbotDash.recoilAmplitude, 0.5f * ToolbotDash.recoilAmplitude);
                         for (int j = 0; j < victimsStruck.Count; j++)
                         {
-                            float num = 0;
+                            float mass = 0;
                             HurtBox hurtBox = victimsStruck[j];
                             if (hurtBox.healthComponent)
                             {
-                                HealthComponent healthComponent = hurtBox.healthComponent;
-                                CharacterMotor characterMotor = healthComponent.GetComponent<CharacterMotor>();
-                                if (characterMotor)
+                                HealthComponent victimHealthComponent = hurtBox.healthComponent;
+                                CharacterMotor victimMotor = victimHealthComponent.GetComponent<CharacterMotor>();
+                                if (victimMotor)
                                 {
-                                    num = characterMotor.mass;
+                                    mass = victimMotor.mass;
 
                                 }
                                 else
                                 {
-                                    Rigidbody component = healthComponent.GetComponent<Rigidbody>();
-                                    if (component)
+                                    Rigidbody victimRigidbody = victimHealthComponent.GetComponent<Rigidbody>();
+                                    if (victimRigidbody)
                                     {
-                                        num = component.mass;
+                                        mass = victimRigidbody.mass;
 
                                     }
                                 }
-                                if (num >= ToolbotDash.massThresholdForKnockback)
+                                if (mass >= ToolbotDash.massThresholdForKnockback)
                                 {
                                     interupted = true;
                                     outer.SetNextState(new ToolbotDashImpact
                                     {
-                                        victimHealthComponent = healthComponent,
+                                        victimHealthComponent = victimHealthComponent,
                                         idealDirection = idealDirection,
                                         damageBoostFromSpeed = GetDamageBoostFromSpeed(),
                                         isCrit = attack.isCrit

@@ -178,10 +178,10 @@ namespace MELTPlugin.States
                     particleSystemLarge.Play(true);
                     particleLightLarge.SetActive(true);
                 }
-                Transform modelTransform2 = GetModelTransform();
-                if (modelTransform2 != null)
+                Transform modelTransform = GetModelTransform();
+                if (modelTransform != null)
                 {
-                    attack.hitBoxGroup = System.Array.Find(modelTransform2.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "BuzzsawBig");
+                    attack.hitBoxGroup = System.Array.Find(modelTransform.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == "BuzzsawBig");
                 }
             }
             base.characterBody.SetAimTimer(2f);

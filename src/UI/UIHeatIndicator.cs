@@ -56,10 +56,10 @@ namespace MELTPlugin.UI
             }
             if (hudElement != null && hudElement.targetCharacterBody != null)
             {
-                float num = hudElement.targetCharacterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) * 0.01f;
+                float heatFraction = hudElement.targetCharacterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) * 0.01f;
                 if (trackerLeft != null)
                 {
-                    trackerLeft.GetComponent<RectTransform>().localPosition = new Vector3(Mathf.Lerp(maxXPos, minXPos, num), 0f, 0f);
+                    trackerLeft.GetComponent<RectTransform>().localPosition = new Vector3(Mathf.Lerp(maxXPos, minXPos, heatFraction), 0f, 0f);
                 }
                 if (hudElement.targetCharacterBody.HasBuff(MELTContentPackProvider.buffDefOverHeat) && barImage != null)
                 {
@@ -74,9 +74,9 @@ namespace MELTPlugin.UI
                     return;
                 }
                 {
-                    foreach (Image obj in images)
+                    foreach (Image image in images)
                     {
-                        obj.color = new Color(obj.color.r, obj.color.g, obj.color.b, Mathf.Clamp(num, 0.05f, 0.3f) + 0.35f);
+                        image.color = new Color(image.color.r, image.color.g, image.color.b, Mathf.Clamp(heatFraction, 0.05f, 0.3f) + 0.35f);
                     }
                     return;
                 }
