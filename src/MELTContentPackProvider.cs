@@ -103,7 +103,6 @@ namespace MELTPlugin
             AssetBundle meltAssetBundle = AssetBundle.LoadFromFile(Assembly.GetExecutingAssembly().Location.Replace("MELTPlugin.dll", "melt"));
 
             Material[] materials = meltAssetBundle.LoadAllAssets<Material>();
-            Texture texVertexLit = meltAssetBundle.LoadAsset<Texture>("texTrimSheetMetalNormal");
 
             StubShaders(materials);
 

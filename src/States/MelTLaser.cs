@@ -101,15 +101,7 @@ namespace MELTPlugin.States
             if (MELTContentPackProvider.laserTracerMain != null)
             {
                 modifiedAimRay = GetAimRay();
-                float num = 1000f;
-                _ = modifiedAimRay.origin + modifiedAimRay.direction * num;
-                modifiedAimRay = GetAimRay();
                 modifiedAimRay.direction = Util.ApplySpread(modifiedAimRay.direction, 0f, 0f, 1f, 1f, -laserAngle * Mathf.Sin(Time.time * Mathf.PI * 0.5f), -laserAngle * Mathf.Cos(Time.time * Mathf.PI * 0.5f));
-                _ = modifiedAimRay.origin + modifiedAimRay.direction * num;
-                if (Physics.Raycast(modifiedAimRay, out var hitInfo, num, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
-                {
-                    _ = hitInfo.point;
-                }
                 Util.PlayAttackSpeedSound("Play_mage_m2_iceSpear_shoot", base.gameObject, 1.5f * base.characterBody.attackSpeed);
                 new BulletAttack
                 {
@@ -134,11 +126,6 @@ namespace MELTPlugin.States
                 base.characterBody.RecalculateStats();
                 modifiedAimRay = GetAimRay();
                 modifiedAimRay.direction = Util.ApplySpread(modifiedAimRay.direction, 0f, 0f, 1f, 1f, laserAngle * Mathf.Sin(Time.time * Mathf.PI * 0.5f), laserAngle * Mathf.Cos(Time.time * Mathf.PI * 0.5f));
-                _ = modifiedAimRay.origin + modifiedAimRay.direction * num;
-                if (Physics.Raycast(modifiedAimRay, out hitInfo, num, LayerIndex.world.mask | LayerIndex.defaultLayer.mask | LayerIndex.entityPrecise.mask))
-                {
-                    _ = hitInfo.point;
-                }
                 new BulletAttack
                 {
                     owner = base.gameObject,

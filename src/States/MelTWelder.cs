@@ -197,7 +197,6 @@ namespace MELTPlugin.States
                     hitOverlapLastTick = attack.Fire();
                     if (hitOverlapLastTick)
                     {
-                        _ = (attack.lastFireAverageHitPosition - GetAimRay().origin).normalized;
                         Util.PlaySound(FireBuzzsaw.impactSoundString, base.gameObject);
                     }
                     fireAge -= 1f / fireFrequency;

@@ -580,7 +580,6 @@ namespace RoR2
     {
         public int intVal;
         public LayerMask mask => 1 << intVal;
-        public static readonly LayerIndex defaultLayer = new LayerIndex { intVal = 0 };
         public static readonly LayerIndex body = new LayerIndex { intVal = 8 };
         public static readonly LayerIndex world = new LayerIndex { intVal = 11 };
         public static readonly LayerIndex entityPrecise = new LayerIndex { intVal = 14 };
