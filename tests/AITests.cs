@@ -19,7 +19,7 @@ namespace MELT.Tests
         }
         static string Driver(MELTAI ai) => ai.skillDriverEvaluation.dominantSkillDriver.customName;
 
-        [Theory] // J19: from its own spawn, at heat 0 it retools on the press held through its spawn state, dashes in, hurts the player and heats up
+        [Theory] // from its own spawn, at heat 0 it retools on the press held through its spawn state, dashes in, hurts the player and heats up
         [InlineData("MELTMonsterMaster"), InlineData("MELTMonsterInvaderMaster")]
         public void MonsterFromItsOwnSpawnUsesItsSkillsOnThePlayer(string master)
         {
@@ -35,7 +35,7 @@ namespace MELT.Tests
             Assert.True(Game.Heat(monster) > 0);
         }
 
-        [Fact] // J19: retool counts at or past its bounds (15, 95), a heat driver only within its range (Dash 0..60)
+        [Fact] // retool counts at or past its bounds (15, 95), a heat driver only within its range (Dash 0..60)
         public void DriversCountOnlyAtTheirHeatBounds()
         {
             var (monster, ai) = SpawnNearPlayer("MELTMonsterInvaderMaster");
@@ -48,7 +48,7 @@ namespace MELT.Tests
             Assert.Equal(new[] { "Retool", "Dash", "Dash", "Primary", "Primary", "Retool" }, winners);
         }
 
-        [Fact] // J19: a body without MELTComponent is warned about and its drivers evaluated without heat gates (Primary past 100)
+        [Fact] // a body without MELTComponent is warned about and its drivers evaluated without heat gates (Primary past 100)
         public void BodyWithoutMELTComponentIsWarnedAndEvaluatedAsUsual()
         {
             var warnings = new List<string>();

@@ -51,7 +51,7 @@ namespace MELT.Tests
             Assert.Equal(multiplier * speed / 60f + Vector3.Dot(body.characterMotor.velocity, direction) / 60f, Vector3.Dot(body.transform.position - p, direction), 3);
         }
 
-        [Fact] // J8
+        [Fact]
         public void OverdriveDashesInTheInputDirectionHitsAndIsStoppedByAHeavyEnemy()
         {
             var body = Start(null, 0);
@@ -76,7 +76,7 @@ namespace MELT.Tests
             Assert.Equal((true, heat), (State(body) is GenericCharacterMain, Game.Heat(body)));
         }
 
-        [Fact] // J8
+        [Fact]
         public void OverdriveHeatAndOverdriveThreshold()
         {
             // a full dash: +1 heat per 0.1 s, then the rest of 30 at the end
@@ -123,7 +123,7 @@ namespace MELT.Tests
             Assert.True(body.HasBuff(MELTContentPackProvider.buffDefOverHeat) && Game.Heat(body) <= before);
         }
 
-        [Fact] // J9
+        [Fact]
         public void VentPullsEnemiesAndVentsHeat()
         {
             var body = Start(MELTContentPackProvider.skillVent, 50);
@@ -146,7 +146,7 @@ namespace MELT.Tests
             Assert.Equal(0, Game.Heat(body)); // stops at 0
         }
 
-        [Fact] // J9
+        [Fact]
         public void VentJumpPullsBlastsAndLaunches()
         {
             var body = Start(MELTContentPackProvider.skillVent, 50);
@@ -170,7 +170,7 @@ namespace MELT.Tests
             Assert.Equal(heat - 30 + 5, Game.Heat(body), 1f); // the rest of 30 vented
         }
 
-        [Fact] // J10
+        [Fact]
         public void CareenHitsRepeatedlyWithRecoil()
         {
             var body = Start(MELTContentPackProvider.skillCareen, 0);

@@ -12,7 +12,7 @@ namespace MELT.Tests
     {
         static CharacterModel Model(GameObject bodyPrefab) => bodyPrefab.GetComponent<ModelLocator>().modelTransform.GetComponent<CharacterModel>();
 
-        [Fact] // J20 displays
+        [Fact]
         public void MELTRuleSetIsBuiltFromTheGameDisplaysAndSharedWithTheRenegade()
         {
             Game.Load();
@@ -35,7 +35,7 @@ namespace MELT.Tests
         static void Rule(ItemDisplayRuleSet set, Object key, System.Action<ItemDisplayRule> check) =>
             Assert.Collection(set.FindDisplayRuleGroup(key).rules.Take(1), check);
 
-        [Fact] // J20 skins
+        [Fact]
         public void SkinsTakeTheModelRenderersKeepTheirMaterialsAndAreLocked()
         {
             var body = Game.StartWithMELT();
@@ -55,7 +55,7 @@ namespace MELT.Tests
             Assert.All(spawned.baseRendererInfos, i => Assert.Equal("Hopoo Games/Deferred/Standard", i.defaultMaterial.shader.name));
         }
 
-        [Fact] // J21
+        [Fact]
         public void CreateCrosshairBuildsTheRotatingCrosshairPrefab()
         {
             Game.Load();

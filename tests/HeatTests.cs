@@ -13,7 +13,7 @@ namespace MELT.Tests
         static bool Emitting(CharacterBody body, string child) =>
             body.modelLocator.modelTransform.GetComponent<ChildLocator>().FindChild(child).GetComponent<ParticleSystem>().isEmitting;
 
-        [Fact] // J2
+        [Fact]
         public void HeatRaisesSpeedsAndOverheatCutsThem()
         {
             var body = Game.StartWithMELT();
@@ -32,7 +32,7 @@ namespace MELT.Tests
             Assert.Equal(9f, body.armor, 4);
         }
 
-        [Fact] // J3
+        [Fact]
         public void FullHeatOverheatsDrainsAndExpires()
         {
             var body = Game.StartWithMELT();
@@ -59,7 +59,7 @@ namespace MELT.Tests
             Assert.False(Emitting(body, "OverheatParticle"));
         }
 
-        [Fact] // J3 edges: 99 heat doesn't overheat; drain ends at 0 and the buff lasts 7 s after the last stack
+        [Fact] // 99 heat doesn't overheat; drain ends at 0 and the buff lasts 7 s after the last stack
         public void OverheatEdges()
         {
             var body = Game.StartWithMELT();
@@ -78,7 +78,7 @@ namespace MELT.Tests
             Assert.False(body.HasBuff(MELTContentPackProvider.buffDefOverHeat));
         }
 
-        [Fact] // J18
+        [Fact]
         public void HeatBarFollowsHeatUnderTheCrosshair()
         {
             var body = Game.StartWithMELT();

@@ -15,7 +15,7 @@ namespace MELT.Tests
 
         static CharacterBody Renegade() => Object.FindObjectsOfType<CharacterBody>().Single(b => b.baseNameToken == "MELT_INVASION_NAME");
 
-        [Fact] // J16
+        [Fact]
         public void BrokenRobotTakesPlayersToSirensCallWhereTheRenegadeInvades()
         {
             Stage.playerSpawnPosition = new Vector3(93f, 0f, 220f);
@@ -82,7 +82,7 @@ namespace MELT.Tests
 
         static bool Has(UnlockableDef unlockable) => Host.localUser.userProfile.HasUnlockable(unlockable);
 
-        [Fact] // J17
+        [Fact]
         public void DefeatingTheRenegadeUnlocksMELTAndMonsoonWinUnlocksMastery() => AsFreshUser(() =>
         {
             Host.StartRun("golemplains", DifficultyIndex.Hard);
@@ -96,7 +96,7 @@ namespace MELT.Tests
             Assert.False(Has(MELTContentPackProvider.unlockableGrandMastery));
         });
 
-        [Fact] // J17: only MEL-T's wins and obliterations count, Monsoon for mastery, above it for grand mastery
+        [Fact] // only MEL-T's wins and obliterations count, Monsoon for mastery, above it for grand mastery
         public void MasteryNeedsMELTAWinOrObliterationAndTheDifficulty() => AsFreshUser(() =>
         {
             void End(DifficultyIndex difficulty, GameEndingDef ending, bool asMELT = true)

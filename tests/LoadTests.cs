@@ -8,7 +8,7 @@ namespace MELT.Tests
 {
     public class LoadTests
     {
-        [Fact] // J1
+        [Fact]
         public void AwakeRegistersTheContentPackAndTokens()
         {
             Game.Load();

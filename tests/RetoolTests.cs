@@ -25,7 +25,7 @@ namespace MELT.Tests
         static bool Trail(MELTComponent melt, string name) =>
             melt.childLocator.FindChild(name).GetComponent<TrailRenderer>().emitting && melt.childLocator.FindChild(name).GetComponent<ParticleSystem>().isEmitting;
 
-        [Fact] // J11
+        [Fact]
         public void RetoolSwapsEveryPairedSkillTrailAndEquipmentSlot()
         {
             var body = Game.StartWithMELT();
@@ -45,7 +45,7 @@ namespace MELT.Tests
             Assert.Equal(0, body.inventory.activeEquipmentSlot);
         }
 
-        [Fact] // J11: a held key retools once; CAREEN (its own retool skill) stays and nothing throws
+        [Fact] // a held key retools once; CAREEN (its own retool skill) stays and nothing throws
         public void RetoolNeedsAKeyPressAndKeepsCareen()
         {
             var errors = new List<string>();
@@ -63,7 +63,7 @@ namespace MELT.Tests
             finally { Application.logMessageReceived -= log; }
         }
 
-        [Fact] // J12
+        [Fact]
         public void LunarItemsGiveMELTTheNeedleAndDetonatorOfItsForm()
         {
             var body = Game.StartWithMELT();
@@ -91,7 +91,7 @@ namespace MELT.Tests
             Assert.Same(P.skillRetool, sl.special.skillDef);
         }
 
-        [Fact] // J12: red gets the cold detonator (all heat off); needles add none while overheated, remove none below 0
+        [Fact] // red gets the cold detonator (all heat off); needles add none while overheated, remove none below 0
         public void LunarStatesHeatAndCoolWithinTheirBounds()
         {
             var body = Game.StartWithMELT();
@@ -115,7 +115,7 @@ namespace MELT.Tests
             Assert.Equal(50, Game.Heat(body));
         }
 
-        [Fact] // J12: other survivors keep the game's own replacements
+        [Fact] // other survivors keep the game's own replacements
         public void OtherSurvivorsGetTheGamesReplacements()
         {
             Game.StartWithMELT();

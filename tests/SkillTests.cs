@@ -30,7 +30,7 @@ namespace MELT.Tests
             body.inputBank.skill2.down = false;
         }
 
-        [Fact] // J4
+        [Fact]
         public void HoldingPrimaryWeldsEnemiesInTheBuzzsawBoxAndHeatsUp()
         {
             var body = Game.StartWithMELT();
@@ -53,7 +53,7 @@ namespace MELT.Tests
             Assert.False(Lit(body, "WelderParticles"));
         }
 
-        [Fact] // J4: the big saw from 70 heat; starting to overheat ends the weld, and a weld started overheated gains no heat
+        [Fact] // the big saw from 70 heat; starting to overheat ends the weld, and a weld started overheated gains no heat
         public void WelderSwitchesToTheBigSawAt70AndStopsAtOverheat()
         {
             var body = Game.StartWithMELT();
@@ -80,7 +80,7 @@ namespace MELT.Tests
             Assert.True(Game.Heat(body) < heat);
         }
 
-        [Fact] // J5
+        [Fact]
         public void CryocutFiresTwoSlowingBulletsAndCoolsDown()
         {
             var body = Game.StartWithMELT();
@@ -112,7 +112,7 @@ namespace MELT.Tests
             Assert.True(weapon.IsInMainState());
         }
 
-        [Fact] // J6
+        [Fact]
         public void BurnThrowsTheExplosiveCanisterAtTheAimPointAndAddsHeat()
         {
             var body = Game.StartWithMELT();
@@ -134,7 +134,7 @@ namespace MELT.Tests
             Assert.Empty(Object.FindObjectsOfType<ProjectileController>());
         }
 
-        [Fact] // J7
+        [Fact]
         public void CrushThrowsTheImplosiveCanisterThatPullsEnemiesAndCools()
         {
             var body = Game.StartWithMELT();
@@ -153,7 +153,7 @@ namespace MELT.Tests
             Assert.Equal(50f, far.transform.position.z);
         }
 
-        [Fact] // J6/J7: overheat starting mid-aim throws early; BURN stops at 100, CRUSH aimed while overheated is not cut
+        [Fact] // overheat starting mid-aim throws early; BURN stops at 100, CRUSH aimed while overheated is not cut
         public void CanistersAreCutShortWhenOverheatStarts()
         {
             var body = Game.StartWithMELT();

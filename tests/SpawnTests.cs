@@ -16,7 +16,7 @@ namespace MELT.Tests
         static float AimPitch(CharacterBody body) => Model(body).GetLayerWeight(Model(body).GetLayerIndex("AimPitch"));
         static bool CrosshairShown() => Object.FindObjectOfType<HUD>().currentCrosshair.GetComponent<Image>().enabled;
 
-        [Fact] // J13
+        [Fact]
         public void EmoteKeysStartPointDownAndSitAndInputEndsThem()
         {
             var body = Game.StartWithMELT();
@@ -43,7 +43,7 @@ namespace MELT.Tests
             Assert.False(body.hideCrosshair);
         }
 
-        [Fact] // J13: no emote in the air
+        [Fact] // no emote in the air
         public void EmoteKeyInTheAirDoesNothing()
         {
             var body = Game.StartWithMELT();
@@ -56,7 +56,7 @@ namespace MELT.Tests
             Assert.False(body.hideCrosshair);
         }
 
-        [Fact] // J14
+        [Fact]
         public void PodEntranceThenLethalDamageGivesTheDeathState()
         {
             Game.Load();
@@ -91,7 +91,7 @@ namespace MELT.Tests
             Assert.True(on && off);
         }
 
-        [Fact] // J14: no pod on later stages, nor for a monster-team MEL-T
+        [Fact] // no pod on later stages, nor for a monster-team MEL-T
         public void ElsewhereTheSpawnGoesThroughTheTeleporterState()
         {
             var body = Game.StartWithMELT();

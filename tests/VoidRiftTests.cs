@@ -33,7 +33,7 @@ namespace MELT.Tests
 
         static int CountFor(ItemDef item) => item.tier == ItemTier.Tier1 ? 5 : item.tier == ItemTier.Tier2 ? 3 : 1;
 
-        [Fact] // J15
+        [Fact]
         public void RiftDropsItemsThatDirectorsGiveMonstersUntilTheNextStage()
         {
             var body = HoldingRift();
@@ -66,7 +66,7 @@ namespace MELT.Tests
             Assert.False(MELTContentPackProvider.equipMiniVoidRift.canDrop);
         }
 
-        [Fact] // J15: luck picks the tier; AI-blacklisted items are rerolled
+        [Fact] // luck picks the tier; AI-blacklisted items are rerolled
         public void LuckPicksTheTierAndBlacklistedItemsAreRerolled()
         {
             var body = HoldingRift();
@@ -83,7 +83,7 @@ namespace MELT.Tests
             Assert.True(whites.Count(i => rift.GetItemCount(i) > 0) > 1);
         }
 
-        [Fact] // J15: in a hidden realm the rift takes the user out to the next stage instead
+        [Fact] // in a hidden realm the rift takes the user out to the next stage instead
         public void InHiddenRealmRiftEscapesToTheNextStage()
         {
             var body = HoldingRift("bazaar");
