@@ -36,7 +36,7 @@ namespace MELTPlugin
 							material.shader = Resources.Load<Shader>("shaders/environment/hgdistantwater");
 							continue;
 						case "StubbedShader/fx/hgforwardplanet":
-							material.shader = Resources.Load<Shader>("shaders/environment/hgdistantwater");
+							material.shader = Resources.Load<Shader>("shaders/fx/hgforwardplanet");
 							continue;
 						case "StubbedShader/deferred/hgsnowtopped":
 							material.shader = Resources.Load<Shader>("shaders/deferred/hgsnowtopped");

@@ -356,7 +356,7 @@ namespace MELTPlugin {
                 {
                     if (NetworkServer.active)
                     {
-                        NetworkServer.Spawn(UnityEngine.Object.Instantiate<GameObject>(unlockInteractible, new Vector3(93.13f, 2.64f, 226.03f), new Quaternion(0f, 180f, 0f, 0f)));
+                        NetworkServer.Spawn(UnityEngine.Object.Instantiate<GameObject>(unlockInteractible, new Vector3(93.13f, 2.64f, 226.03f), Quaternion.Euler(0f, 180f, 0f)));
                     }
 
                 }

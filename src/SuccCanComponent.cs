@@ -37,6 +37,7 @@ namespace MELTPlugin
                 }
                 hurtBox.healthComponent.TakeDamage(damageInfo);
             }
+            HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(targets);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using EntityStates;
 using EntityStates.Toolbot;
 using MELTExample;
@@ -107,13 +108,13 @@ namespace MELT.Tests
             var pushes = new[] { NextHit(pushed), NextHit(pushed), NextHit(pushed) };
             Assert.Equal(pushes[0], pushes[2], 1);
 
-            // in the air it is no overdrive, even hot
+            // started in the air it is overdrive too, when hot; the trails show once it lands
             body = Start(null, 75);
             body.transform.position = new Vector3(0f, 4f, 0f);
             Press(body);
-            Assert.False(Trail(body, "WheelTrail.R"));
+            Assert.False(Trail(body, "WheelTrail.R") || Trail(body, "WheelTrail2.R"));
             Engine.Run(1f);
-            Assert.True(Trail(body, "WheelTrail.R") && !Trail(body, "WheelTrail2.R")); // landed, trails follow
+            Assert.True(Trail(body, "WheelTrail.R") && Trail(body, "WheelTrail2.R"));
 
             // overheated mid-dash: no more heat, and no rest at the end
             body = Start(null, 80);
@@ -152,6 +153,8 @@ namespace MELT.Tests
             var body = Start(MELTContentPackProvider.skillVent, 50);
             Press(body);
             Engine.Run(0.5f);
+            var pooled = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
+            HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(pooled);
             var near = Host.SpawnMonster("BeetleMaster", body.transform.position + new Vector3(4f, 0f, 0f));
             var mid = Host.SpawnMonster("BeetleMaster", body.transform.position + new Vector3(15f, 0f, 0f));
             int heat = Game.Heat(body);
@@ -168,6 +171,7 @@ namespace MELT.Tests
             Assert.Equal(80f, mid.healthComponent.health); // beyond the 10 m blast
             Assert.True(mid.characterMotor.velocity.x < 0f); // but within the 20 m pull
             Assert.Equal(heat - 30 + 5, Game.Heat(body), 1f); // the rest of 30 vented
+            Assert.Same(pooled, HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection()); // the jump's pull gave its list back
         }
 
         [Fact]

@@ -24,6 +24,7 @@ namespace MELT.Tests
                 var body = Game.StartWithMELT("arena");
                 var robot = Object.FindObjectsOfType<MELTInteractible>().Single();
                 Assert.Equal(new Vector3(93.13f, 2.64f, 226.03f), robot.transform.position);
+                Assert.Equal(1f, robot.transform.rotation.y, 3); // a half turn about up, as a unit quaternion
                 var near = Host.SpawnMonster("BeetleMaster", new Vector3(95f, 0f, 224f)).healthComponent;
                 var interactor = body.GetComponent<Interactor>() ?? body.gameObject.AddComponent<Interactor>();
                 interactor.AttemptInteraction(robot.gameObject);

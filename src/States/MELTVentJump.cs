@@ -39,6 +39,7 @@ namespace MELTPlugin.States
                         hurtBox.healthComponent.TakeDamage(damageInfo);
                     }
                 }
+                HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(targets);
             }
             if (isAuthority)
             {

@@ -50,6 +50,7 @@ namespace MELTPlugin.States
         {
             base.OnEnter();
             onGround = isGrounded;
+            overdrive = characterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) >= 70;
             if (onGround)
             {
                 Transform wheelTrailR = base.gameObject.GetComponent<MELTComponent>().childLocator.FindChild("WheelTrail.R");
@@ -57,9 +58,8 @@ namespace MELTPlugin.States
 
                 Transform wheelTrailL = base.gameObject.GetComponent<MELTComponent>().childLocator.FindChild("WheelTrail.L");
                 wheelTrailL.gameObject.GetComponent<TrailRenderer>().emitting = true;
-                if (characterBody.GetBuffCount(MELTContentPackProvider.buffDefHeat) >= 70)
+                if (overdrive)
                 {
-                    overdrive = true;
                     Transform wheelTrail2R = base.gameObject.GetComponent<MELTComponent>().childLocator.FindChild("WheelTrail2.R");
                     wheelTrail2R.gameObject.GetComponent<TrailRenderer>().emitting = true;
 

@@ -218,6 +218,7 @@ namespace MELTPlugin.States
                         hurtBox.healthComponent.TakeDamage(damageInfo);
                     }
                 }
+                HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(targets);
             }
 
             if (NetworkServer.active && baseDuration / heatToGain <= this.fixedAge - heatTimeStamp)
